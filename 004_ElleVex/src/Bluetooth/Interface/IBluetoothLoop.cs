@@ -1,0 +1,7 @@
+namespace ElleVex.Bluetooth.Interface
+{
+    public interface IBluetoothLoop
+    {
+        void OnBackgroundWorkAndOtherDeviceConnecting();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElleVex.Dialog.Interface
+{
+    public interface IDelayedDialogViewModel : IDialogViewModel
+    {
+        void ShowDialog(bool delay);
+    }
+}

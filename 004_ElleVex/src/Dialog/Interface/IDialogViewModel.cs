@@ -1,0 +1,11 @@
+namespace ElleVex.Dialog.Interface
+{
+    public interface IDialogViewModel
+    {
+        void ShowDialog();
+        void HideDialog();
+        void Prepare();
+
+
+    }
+}

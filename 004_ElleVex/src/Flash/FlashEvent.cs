@@ -1,0 +1,12 @@
+namespace ElleVex.Flash
+{
+    public enum FlashEvent
+    {
+        UserOpenUri,
+        StartFlash,
+        FlashOk,
+        FlashError,
+        FlashFinished, 
+        FlashDisabled
+    }
+}
