@@ -1,7 +1,6 @@
 using Android.OS;
 using Android.Util;
 using Java.Util;
-using ElleVex.api.response;
 
 namespace LandeTro
 {

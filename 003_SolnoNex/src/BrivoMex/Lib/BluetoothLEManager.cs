@@ -236,7 +236,7 @@ namespace BrivoMex.Lib
 
         private int scanTryAfterDeviceVisible = 0;
 
-        public bool BeginScanningForDevices(int _scanTimeout, bool clearAllAndClose, bool scanLowLatency, bool addAllMatchSpec, String[] filteruuids)
+        public bool BeginScanningForDevices(int _scanTimeout, bool clearAllAndClose, bool scanLowLatency, bool addAllMatchSpec, String[] filteruuids = null)
         {
             pairedDeviceVisibleInScan = false;
 
@@ -392,7 +392,7 @@ namespace BrivoMex.Lib
         }
 
 
-        public void BLEInternalStartScan(bool scanLowLatency, bool addAllMatchSpec, String[] filteruuids)
+        public void BLEInternalStartScan(bool scanLowLatency, bool addAllMatchSpec, String[] filteruuids = null)
         {
             _lastScanFail = false;
             if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
@@ -1137,7 +1137,7 @@ namespace BrivoMex.Lib
 
         }
         
-        public void DisconnectAllClearAllWait(bool fullCloseAndClearCacheBLE)
+        public void DisconnectAllClearAllWait(bool fullCloseAndClearCacheBLE = false)
         {
             try
             {

@@ -1,4 +1,3 @@
-using LandeTro.view.edit.rotate;
 
 namespace LandeTro.photo
 {

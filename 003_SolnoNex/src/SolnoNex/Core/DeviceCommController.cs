@@ -263,7 +263,7 @@ namespace SolnoNex.Core
 			{
 				_lanteVexUserDialog =
 					new SolnoNex.Dialog.LanteVexUserDialog(MainViewActivity.Current
-						.FindViewById<Android.Webkit.WebView>(Resource.Id.webView));
+						.FindViewById<Android.Webkit.WebView>(Resource.Id.webView1));
 				_scanBleManager =
 					new ScanBleManager(this, _lanteVexUserDialog, deviceAddressToBindTo);
 				IsAdvertiseInitialized = true;
@@ -1591,7 +1591,7 @@ namespace SolnoNex.Core
 
 						if (flashPerformingFlash)
 						{
-							LogFlashEvent(FlashEvent.FlashStart);
+							LogFlashEvent(FlashEvent.StartFlash);
 
 							// Starting the flash lock keeps the connection forced while flashing,
 							// even in background, for up to 60 minutes.
@@ -1744,7 +1744,7 @@ namespace SolnoNex.Core
 									AddFlashStringMsg("Operation completed successfully", 100);
 									EventDeviceCommDo(this, new DeviceCommEventArgs("onDeviceFlashProccess", null));
 
-                                    LogFlashEvent(FlashEvent.FlashEnd);
+                                    LogFlashEvent(FlashEvent.FlashFinished);
 
                                     shouldFlashDevice = false;
 								}
@@ -1798,7 +1798,7 @@ namespace SolnoNex.Core
 
 					if (flashPerformingFlash)
 					{
-						LogFlashEvent(FlashEvent.FlashStart);
+						LogFlashEvent(FlashEvent.StartFlash);
 
 						SetForceLockFlashPerformDoActionActivate();
 						EventDeviceCommDo(this, new DeviceCommEventArgs("onChangeFromDevice", mainConf));
@@ -1868,7 +1868,7 @@ namespace SolnoNex.Core
 							AddFlashStringMsg("Operation completed successfully", 100);
 							EventDeviceCommDo(this, new DeviceCommEventArgs("onDeviceFlashProccess", null));
 
-                            LogFlashEvent(FlashEvent.FlashEnd);
+                            LogFlashEvent(FlashEvent.FlashFinished);
 
                             shouldFlashDevice = false;
 						}

@@ -1,6 +1,5 @@
 using Android.Bluetooth;
 using BrivoMex.Lib;
-using SolnoNex.Vm;
 using LandeTro;
 using System;
 

@@ -273,12 +273,12 @@ namespace SolnoNex.Core
 
         public void OnActivityScreenOn()
         {
-            MainCoreControllerEx.Current.OnServiceScreenOn(this as Context);
+            MainCoreControllerEx.Current.OnServiceScreenOn(this);
         }
 
         public void OnActivityScreenOff()
         {
-            MainCoreControllerEx.Current.OnServiceScreenOff(this as Context);
+            MainCoreControllerEx.Current.OnServiceScreenOff(this);
         }
 
         //Thread
@@ -290,7 +290,7 @@ namespace SolnoNex.Core
                 // pacing depends on OnServiceLoop.
                 while (keepLoop)
                 {
-                    MainCoreControllerEx.Current.OnServiceLoop(this as Context);
+                    MainCoreControllerEx.Current.OnServiceLoop(this);
                 }
 
                 // When the loop ends, the thread leaves the foreground and stops the service

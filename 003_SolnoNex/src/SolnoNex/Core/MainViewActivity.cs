@@ -13,16 +13,11 @@ using Android.Webkit;
 using Android.Widget;
 using Firebase.Analytics;
 using BrivoMex.Lib;
-using BrivoMex.Lib.Dialog;
-using BrivoMex.Lib.Toast;
 using Java.Interop;
 using Newtonsoft.Json;
 using SolnoNex.CustomView;
 using SolnoNex.Dialog;
 using SolnoNex.Dialog.Implementation;
-using SolnoNex.Flash;
-using SolnoNex.Views;
-using ValtevoCore.CoreControllerEx;
 using ElleVex.Bluetooth.Manager;
 using ElleVex.Flash;
 using LandeTro.version;
@@ -385,7 +380,7 @@ namespace SolnoNex.Core
             {
                 if (Intent.ActionView.Equals(intent.Action))
                 {
-                    FirebaseAnalyticsHelper.LogFlashEvent(FlashEvent.OnNotificationClick, MainCoreControllerEx.Current?.GetDeviceMac());
+                    FirebaseAnalyticsHelper.LogFlashEvent(FlashEvent.UserOpenUri, MainCoreControllerEx.Current?.GetDeviceMac());
                     // The version query parameter may be null when the link lacks it or has no
                     // data.
                     string version = intent.Data?.GetQueryParameter(FlashHelper.VERSION);
@@ -410,7 +405,7 @@ namespace SolnoNex.Core
                 else if (!FlashHelper.FlashEnabled)
                 {
                     ShowFlashDialog(Resource.String.flash_disabled);
-                    FirebaseAnalyticsHelper.LogFlashEvent(FlashEvent.CantPerform, MainCoreControllerEx.Current?.GetDeviceMac());
+                    FirebaseAnalyticsHelper.LogFlashEvent(FlashEvent.FlashDisabled, MainCoreControllerEx.Current?.GetDeviceMac());
                 }
             };
 

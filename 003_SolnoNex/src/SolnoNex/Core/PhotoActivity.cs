@@ -29,11 +29,10 @@ using SolnoNex.Photo;
 using LandeTro.interfaces;
 using LandeTro.data.emoji;
 using LandeTro.photo;
-using LandeTro.resource;
 using System;
 using Math = System.Math;
 using System.Threading.Tasks;
-using System.Specialized;
+using System.Collections.Specialized;
 using Exception = System.Exception;
 using Console = System.Console;
 using System.Collections.Generic;
@@ -1313,7 +1312,7 @@ namespace SolnoNex.Core
                             }
                             // A missing orientation tag defaults to normal, which maps to 0
                             // degrees.
-                            int orientation = CheckRotation(ei.GetAttributeInt(ExifInterface.TagOrientation, (int)Orientation.Normal));
+                            int orientation = CheckRotation(ei.GetAttributeInt(ExifInterface.TagOrientation, (int)Android.Media.Orientation.Normal));
                             Matrix matrix = new Matrix();
                             matrix.PostRotate(orientation);
                             photoTextureView.Visibility = ViewStates.Gone;

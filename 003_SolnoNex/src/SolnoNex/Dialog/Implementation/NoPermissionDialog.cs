@@ -49,8 +49,9 @@ namespace SolnoNex.Dialog.Implementation
         {
             _type = type;
 
-            // Every type other than Camera uses the location layout, including CameraStorage.
-            if (_type == NoPermissionDialogType.Camera)
+            // Localization takes the noPermissionCameraDialog view; every other type, CameraStorage
+            // included, takes noPermissionLocalizationDialog.
+            if (_type == NoPermissionDialogType.Localization)
             {
                 resId = Resource.Id.noPermissionCameraDialog;
             }
@@ -68,7 +69,7 @@ namespace SolnoNex.Dialog.Implementation
             // stay null.
             if(_mainView != null)
             {
-                if (_type == NoPermissionDialogType.Camera)
+                if (_type == NoPermissionDialogType.Localization)
                 {
                     _moreButton = _mainView.FindViewById<Button>(Resource.Id.moreButton);
                     _addPermissionButton = _mainView.FindViewById<Button>(Resource.Id.permissionButton);
@@ -232,7 +233,7 @@ namespace SolnoNex.Dialog.Implementation
                     _mainView.Visibility = _storageSection.Visibility == ViewStates.Gone && _cameraSection.Visibility == ViewStates.Gone ? ViewStates.Gone : ViewStates.Visible;
 				});
             }
-            else if (_type == NoPermissionDialogType.Camera)
+            else if (_type == NoPermissionDialogType.Localization)
             {
                 CheckLocalizationPermission();
                 MainViewActivity.Current.RunOnUiThread(() =>

@@ -1,0 +1,39 @@
+// Parts of the phone that later work fills in: the radio, the camera frames and view drawing.
+using System;
+using System.Collections.Generic;
+using Android.Bluetooth;
+using Android.Bluetooth.LE;
+using Android.Graphics;
+using Android.Views;
+
+namespace Stubs
+{
+    public static class Radio
+    {
+        public static BluetoothAdapter Adapter { get; } = new BluetoothAdapter();
+        public static BluetoothLeScanner Scanner { get; } = new BluetoothLeScanner();
+        public static BluetoothLeAdvertiser Advertiser { get; } = new BluetoothLeAdvertiser();
+        public static bool Enabled { get; private set; } = true;
+        public static bool LocationEnabled { get; private set; } = true;
+        public static void SetEnabled(bool enabled) => Enabled = enabled;
+        public static BluetoothDevice GetDevice(string address) => new BluetoothDevice(address, null);
+        public static bool StartLeScan(BluetoothAdapter.ILeScanCallback callback) => false;
+        public static void StopLeScan(BluetoothAdapter.ILeScanCallback callback) { }
+        public static void StartScan(IList<ScanFilter> filters, ScanSettings settings, ScanCallback callback) { }
+        public static void StopScan(ScanCallback callback) { }
+        public static void StartAdvertising(AdvertiseData data, AdvertiseCallback callback) { }
+        public static void StopAdvertising(AdvertiseCallback callback) { }
+        public static BluetoothGatt ConnectGatt(BluetoothDevice device, BluetoothGattCallback callback) => null;
+    }
+
+    public static class CameraFrames
+    {
+        public static byte[] Jpeg(int width, int height, int camera) => new byte[0];
+        public static Android.Media.Image Yuv(int width, int height, int camera) => null;
+    }
+
+    public static class Drawing
+    {
+        public static Bitmap DrawView(View view) => Bitmap.CreateBitmap(Math.Max(1, view.Width), Math.Max(1, view.Height), Bitmap.Config.Argb8888);
+    }
+}
