@@ -40,7 +40,7 @@ namespace Android.App
         public LayoutInflater LayoutInflater => new LayoutInflater(this);
         public bool IsFinishing { get; internal set; }
         public bool IsDestroyed { get; internal set; }
-        internal View ContentView { get; set; }
+        internal View ContentView { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }

@@ -15,7 +15,30 @@ namespace Stubs
         public static BluetoothLeAdvertiser Advertiser { get; } = new BluetoothLeAdvertiser();
         public static bool Enabled { get; private set; } = true;
         public static bool LocationEnabled { get; private set; } = true;
-        public static void SetEnabled(bool enabled) => Enabled = enabled;
+
+        // The adapter's switch; the phone tells the registered receivers.
+        public static void SetEnabled(bool enabled)
+        {
+            if (Enabled == enabled)
+            {
+                return;
+            }
+            Enabled = enabled;
+            Android.Content.Intent intent = new Android.Content.Intent("android.bluetooth.adapter.action.STATE_CHANGED");
+            intent.PutExtra("android.bluetooth.adapter.extra.STATE", (int)(enabled ? State.On : State.Off));
+            Phone.SendBroadcast(intent);
+        }
+
+        // The location switch; the phone tells the registered receivers.
+        public static void SetLocationEnabled(bool enabled)
+        {
+            if (LocationEnabled == enabled)
+            {
+                return;
+            }
+            LocationEnabled = enabled;
+            Phone.SendBroadcast(new Android.Content.Intent("android.location.PROVIDERS_CHANGED"));
+        }
         public static BluetoothDevice GetDevice(string address) => new BluetoothDevice(address, null);
         public static bool StartLeScan(BluetoothAdapter.ILeScanCallback callback) => false;
         public static void StopLeScan(BluetoothAdapter.ILeScanCallback callback) { }

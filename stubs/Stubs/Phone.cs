@@ -56,9 +56,14 @@ namespace Stubs
         // The default data folder: a setting (SOLNONEX_DATA), else ~/.solnonex.
         public static string DefaultDataFolder => System.Environment.GetEnvironmentVariable("SOLNONEX_DATA") ?? Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), ".solnonex");
 
-        // Starts the app as Android does: the application, then the MainLauncher activity.
+        // Starts the app as Android does, in a new process: the application, then the MainLauncher
+        // activity.
         public static void Launch(Assembly app, Type resourceClass, string dataFolder)
         {
+            if (AppAssembly != null)
+            {
+                NewProcess(app);
+            }
             AppAssembly = app;
             ResourceClass = resourceClass;
             DataFolder = dataFolder;
@@ -109,6 +114,29 @@ namespace Stubs
                 receivers.Clear();
                 notifications.Clear();
                 denied.Clear();
+            }
+        }
+
+        // A new process starts the app's static state afresh: static fields go back to their
+        // defaults and the static constructors run again.
+        static void NewProcess(Assembly app)
+        {
+            string[] platform = { "System", "Microsoft", "Newtonsoft", "SkiaSharp", "AndroidStubs", "netstandard", "mscorlib" };
+            IEnumerable<Assembly> own = new[] { app }.Concat(app.GetReferencedAssemblies().Where(n => !platform.Any(p => n.Name.StartsWith(p))).Select(Assembly.Load));
+            foreach (Type type in own.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                {
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+                if (type.TypeInitializer != null)
+                {
+                    System.Reflection.Emit.DynamicMethod rerun = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+                    System.Reflection.Emit.ILGenerator il = rerun.GetILGenerator();
+                    il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+                    il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                    ((Action)rerun.CreateDelegate(typeof(Action)))();
+                }
             }
         }
 
@@ -328,15 +356,28 @@ namespace Stubs
             }
         }
 
-        // What another app would do with an intent: the chooser, settings or gallery.
+        // Another app takes the intent (chooser, settings, browser): ours goes behind it until the
+        // user comes back (back, resume). The gallery answers at once with its picture.
         static void OtherApp(Activity caller, Intent intent, int requestCode)
         {
             Record("intent", intent.Action + (intent.Data != null ? " " + intent.Data : "") + Extras(intent));
+            Activity top = Foreground;
             if (intent.Action == Intent.ActionGetContent && caller != null)
             {
                 string file = GalleryFile;
                 Intent data = file == null ? null : new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(file)));
+                top?.Pause();
                 caller.PerformActivityResult(requestCode, data == null ? Result.Canceled : Result.Ok, data);
+                if (top != null)
+                {
+                    Show(top);
+                }
+                return;
+            }
+            if (top != null)
+            {
+                background = true;
+                top.Stop();
             }
         }
 
@@ -429,7 +470,21 @@ namespace Stubs
 
         public static void Home() => MoveTaskToBack(Top);
 
-        public static void Back() => MainLooper.Post(() => Foreground?.OnBackPressed());
+        // Back: the foreground activity handles it; from another app it returns to ours.
+        public static void Back()
+        {
+            MainLooper.Post(() =>
+            {
+                if (background)
+                {
+                    Resume();
+                }
+                else
+                {
+                    Foreground?.OnBackPressed();
+                }
+            });
+        }
 
         public static ComponentName StartService(Intent intent)
         {
@@ -586,12 +641,20 @@ namespace Stubs
             }
         }
 
-        // The user answers the request: what is denied stays denied.
+        // The system's dialog covers the activity; the user answers: what is denied stays denied.
         public static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
         {
             Record("permissions", "asked: " + string.Join(", ", permissions));
-            Permission[] results = permissions.Select(CheckSelfPermission).ToArray();
-            MainLooper.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
+            MainLooper.Post(() =>
+            {
+                bool resumed = activity.IsResumed;
+                activity.Pause();
+                activity.OnRequestPermissionsResult(requestCode, permissions, permissions.Select(CheckSelfPermission).ToArray());
+                if (resumed)
+                {
+                    activity.PerformResume();
+                }
+            });
         }
 
         public static bool ShouldShowRequestPermissionRationale(string permission) => CheckSelfPermission(permission) == Permission.Denied;
