@@ -110,7 +110,7 @@ namespace Android.Runtime
         public static IntPtr NewString(string text) => text == null ? IntPtr.Zero : JniHandles.Register(text);
         public static string GetString(IntPtr value, JniHandleOwnership transfer) => JniHandles.Get(value) as string;
         public static IntPtr NewArray<T>(System.Collections.Generic.IList<T> array) => array == null ? IntPtr.Zero : JniHandles.Register(new System.Collections.Generic.List<T>(array).ToArray());
-        public static Array GetArray(IntPtr array_ptr, JniHandleOwnership transfer, Type element_type) => (JniHandles.Get(array_ptr) as Array)?.Clone() as Array;
+        public static Array GetArray(IntPtr array_ptr, JniHandleOwnership transfer, Type element_type) => JniHandles.GetArray(array_ptr, element_type);
         public static void CopyArray<T>(IntPtr src, T[] dest) => Array.Copy((T[])JniHandles.Get(src), dest, dest.Length);
         public static void CopyArray<T>(T[] src, IntPtr dest) => Array.Copy(src, (T[])JniHandles.Get(dest), src.Length);
     }
