@@ -180,13 +180,13 @@ namespace Java.Interop
         {
             Split(encodedMember, out string name, out string signature);
             object target = self == IntPtr.Zero ? Class(className) : Get(self);
-            Member(target, name, out object instance).GetField(name, Members).SetValue(instance, value is IntPtr handle ? Get(handle) : value);
+            TypeOf(target, name, out object instance).GetField(name, Members).SetValue(instance, value is IntPtr handle ? Get(handle) : value);
         }
 
         static object Field(object target, string encodedMember)
         {
             Split(encodedMember, out string name, out string signature);
-            return Encode(signature[0], Member(target, name, out object instance).GetField(name, Members).GetValue(instance));
+            return Encode(signature[0], TypeOf(target, name, out object instance).GetField(name, Members).GetValue(instance));
         }
 
         internal static unsafe object CallMethod(IntPtr self, string className, string encodedMember, JniArgumentValue* parameters)
@@ -204,7 +204,7 @@ namespace Java.Interop
         static object Invoke(object target, string encodedMember, object[] arguments)
         {
             Split(encodedMember, out string name, out string signature);
-            MethodInfo method = Member(target, name, out object instance).GetMethods(Members).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == arguments.Length);
+            MethodInfo method = TypeOf(target, name, out object instance).GetMethods(Members).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == arguments.Length);
             if (method == null)
             {
                 throw new NotSupportedException("No Java side for " + encodedMember);
@@ -214,7 +214,7 @@ namespace Java.Interop
         }
 
         // The type whose member is asked for, and the instance (null for a class's static member).
-        static Type Member(object target, string name, out object instance)
+        static Type TypeOf(object target, string name, out object instance)
         {
             instance = target is JniClass ? null : target;
             Type type = target is JniClass kls ? kls.Type : target?.GetType();
