@@ -343,7 +343,7 @@ namespace Android.Bluetooth.LE
     public class BluetoothLeAdvertiser : Java.Lang.Object
     {
         internal BluetoothLeAdvertiser() { }
-        public void StartAdvertising(AdvertiseSettings settings, AdvertiseData advertiseData, AdvertiseCallback callback) => Stubs.Radio.StartAdvertising(advertiseData, callback);
+        public void StartAdvertising(AdvertiseSettings settings, AdvertiseData advertiseData, AdvertiseCallback callback) => Stubs.Radio.StartAdvertising(settings, advertiseData, callback);
         public void StopAdvertising(AdvertiseCallback callback) => Stubs.Radio.StopAdvertising(callback);
     }
 }

@@ -143,6 +143,7 @@ namespace Stubs
         static void Kill()
         {
             Killed = true;
+            Radio.EndProcess();
             MainLooper?.Quit();
         }
 
