@@ -12,6 +12,7 @@ namespace Host
             Phone.Recorded += e => Console.WriteLine(e);
             string data = args.Length > 0 ? args[0] : Phone.DefaultDataFolder;
             Console.WriteLine("data folder: " + data);
+            Console.WriteLine("device: " + Driver.NewDevice());
             Driver.Launch(typeof(SolnoNex.Resource).Assembly, typeof(SolnoNex.Resource), data);
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

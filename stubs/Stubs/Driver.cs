@@ -1,5 +1,5 @@
 // The user's hands: what a user does to the phone (start the app, what the page calls, taps,
-// back/home, links, switches, permissions), one method each. The Host reads them as typed
+// back/home, links, switches, permissions) and to the soother beside it, one method each. The Host reads them as typed
 // commands (Execute); tests call the same methods.
 using System;
 using System.Collections.Generic;
@@ -85,6 +85,49 @@ namespace Stubs
         public static void Bluetooth(bool on) => Radio.SetEnabled(on);
 
         public static void Location(bool on) => Radio.SetLocationEnabled(on);
+
+        // The soother in range (the Host puts one there at start); a new one takes the old one's
+        // place on the radio.
+        public static Soother Device { get; private set; }
+
+        public static Soother NewDevice(bool nordic = false)
+        {
+            if (Device != null)
+            {
+                Radio.Remove(Device);
+            }
+            Device = new Soother("C0:FF:EE:00:00:01", "RN_SZM_01", nordic);
+            Radio.Add(Device);
+            return Device;
+        }
+
+        // What the user does to the soother: off, on, pair on, pair off, cry; stuck (its radio
+        // hangs: it advertises but answers no connection until switched off); nordic (a Nordic
+        // one instead). Gives what to print.
+        public static string DeviceAction(string action)
+        {
+            switch (action)
+            {
+                case "off":
+                case "on":
+                    Device.Power(action == "on");
+                    return null;
+                case "pair on":
+                case "pair off":
+                    Device.SetPair(action == "pair on");
+                    return null;
+                case "cry":
+                    Device.Cry();
+                    return null;
+                case "stuck":
+                    Device.Hang();
+                    return null;
+                case "nordic":
+                    return "device: " + NewDevice(true);
+                default:
+                    return "unknown device action: " + action;
+            }
+        }
 
         // What the page's script gives back to the scripts the app evaluates ("null" by default).
         public static void Answer(string value) => Phone.ScriptAnswer = value == null || value == "null" ? null : (Func<string, string>)(script => value);
@@ -193,6 +236,8 @@ namespace Stubs
                 case "location":
                     Location(words[1] == "on");
                     return null;
+                case "device":
+                    return DeviceAction(rest);
                 case "answer":
                     Answer(rest);
                     return null;
