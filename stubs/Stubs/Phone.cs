@@ -34,6 +34,8 @@ namespace Stubs
         static readonly Dictionary<int, Notification> notifications = new Dictionary<int, Notification>();
         static readonly HashSet<string> denied = new HashSet<string>();
         static int startId;
+        static int process;
+        static readonly AsyncLocal<int> processOfThread = new AsyncLocal<int>();
         static bool background;
 
         public static Looper MainLooper { get; private set; }
@@ -64,6 +66,20 @@ namespace Stubs
             {
                 NewProcess(app);
             }
+            else
+            {
+                // An exception no app code catches ends the app on a phone: it is recorded as a
+                // crash; one from a process that has ended is gone with it.
+                System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e =>
+                {
+                    if (processOfThread.Value == process && !Killed)
+                    {
+                        Crash(e);
+                    }
+                    return true;
+                });
+            }
+            processOfThread.Value = ++process;
             AppAssembly = app;
             ResourceClass = resourceClass;
             DataFolder = dataFolder;
