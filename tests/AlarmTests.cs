@@ -38,5 +38,124 @@ namespace SolnoNex.Tests
                 Assert.Equal("{}", Driver.Js("MainCoreControllerEx", "GetStateSygnalizeChange"));
             }
         }
+
+        [Fact]
+        public void ACryWhileMonitoringOpensTheAlarmOnceAMinuteAndAcceptingItStopsTheNoise()
+        {
+            Soother device = Driver.NewDevice();
+            using (DeviceTests.Bound())
+            {
+                DeviceTests.Connected();
+                Driver.Js("MainCoreControllerEx", "SetState", "{\"nianiaOnOffConf\":true,\"szumOnOffConf\":true}");
+                App.Until(() => device.NoiseOn);
+                DeviceTests.Connected();
+
+                Driver.DeviceAction("cry");
+                Assert.NotNull(App.Wait("notification", t => t.EndsWith(": SolnoNex is watching - Your baby is crying")));
+                Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity created"));
+                Assert.NotNull(App.Wait("sound", t => t == "play content://settings/system/notification"));
+                Assert.NotNull(App.Wait("vibrate", t => t.EndsWith("repeat 6")));
+                Assert.Contains("\"resultOpenMode\":\"alarm-cry\"", Driver.Js("Host", "PerformCmdState", "{\"cmd\":\"requestOpenMode\"}"));
+
+                Driver.Js("Host", "OpenMainActivity");
+                Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity destroyed"));
+                App.Until(() => Phone.Foreground is SolnoNex.Core.MainViewActivity);
+                Assert.Equal(false, App.State("GetStateC")["szumOnOffConf"]);
+                Assert.Contains("\"changeViewToAlarmOrNianiaView\":true", Driver.Js("MainCoreControllerEx", "GetStateSygnalizeChange"));
+                // The bumped state version sends the noise off to the device.
+                App.Until(() => !device.NoiseOn);
+
+                DeviceTests.LetGo();
+            }
+        }
+
+        [Fact]
+        public void AnotherCryWithinTheMinuteOpensNoSecondAlarm()
+        {
+            Soother device = Driver.NewDevice();
+            using (DeviceTests.Bound())
+            {
+                DeviceTests.Connected();
+                Driver.Js("MainCoreControllerEx", "SetState", "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}");
+                App.Until(() => device.NoiseOn);
+                DeviceTests.Connected();
+                Driver.DeviceAction("cry");
+                Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity created"));
+                Driver.Js("Host", "OpenMainActivity");
+                Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity destroyed"));
+                DeviceTests.Connected();
+                Assert.True(device.NoiseOn);
+
+                Phone.ClearEvents();
+                Driver.DeviceAction("cry");
+                Assert.Null(App.Wait("activity", t => t == "AlarmViewActivity created", 4));
+                DeviceTests.LetGo();
+            }
+        }
+
+        [Fact]
+        public void NoAlarmWhenNeitherAlarmNorMonitorIsOn()
+        {
+            Soother device = Driver.NewDevice();
+            using (DeviceTests.Bound())
+            {
+                DeviceTests.Connected();
+                Driver.Js("MainCoreControllerEx", "SetState", "{\"szumOnOffConf\":true}");
+                App.Until(() => device.NoiseOn);
+                DeviceTests.Connected();
+                Driver.DeviceAction("cry");
+                Assert.Null(App.Wait("activity", t => t == "AlarmViewActivity created", 4));
+                DeviceTests.LetGo();
+            }
+        }
+
+        [Fact]
+        public void LosingTheDeviceInTheBackgroundRaisesTheNoContactAlarmAfterAMinuteAndItsReturnClosesIt()
+        {
+            Soother device = Driver.NewDevice();
+            using (DeviceTests.Bound())
+            {
+                DeviceTests.Connected();
+                Driver.Js("MainCoreControllerEx", "SetState", "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}");
+                App.Until(() => device.NoiseOn);
+                Driver.Home();
+                Driver.DeviceAction("off");
+                DateTime off = DateTime.Now;
+                Assert.NotNull(App.Wait("notification", t => t.EndsWith(": SolnoNex is watching - No contact with the device"), 90));
+                Assert.True(DateTime.Now - off >= TimeSpan.FromSeconds(59));
+                Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity created"));
+                Assert.Contains("\"resultOpenMode\":\"alarm-nocomm\"", Driver.Js("Host", "PerformCmdState", "{\"cmd\":\"requestOpenMode\"}"));
+
+                Driver.DeviceAction("on");
+                Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity destroyed", 30));
+                DeviceTests.LetGo();
+            }
+        }
+
+        [Fact]
+        public void ADeviceComingBackWithOtherSettingsInTheBackgroundGivesItsNoticeUntilTheAppResumes()
+        {
+            Soother device = Driver.NewDevice();
+            using (DeviceTests.Bound())
+            {
+                DeviceTests.Connected();
+                Driver.Js("MainCoreControllerEx", "SetState", "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}");
+                App.Until(() => device.NoiseOn);
+                Driver.Home();
+                Driver.DeviceAction("off");
+                System.Threading.Thread.Sleep(3000);
+                Driver.DeviceAction("on");
+                string text = ": SolnoNex alarm - The device settings were changed on another phone";
+                Assert.NotNull(App.Wait("notification", t => t.EndsWith(text), 60));
+                System.Threading.Thread.Sleep(2000);
+                Phone.Event notice = Phone.Events().FindLast(e => e.Kind == "notification" && e.Text.EndsWith(text));
+
+                Driver.Resume();
+                string id = notice.Text.Substring(0, notice.Text.IndexOf(':'));
+                Assert.NotNull(App.Wait("notification", t => t == id + ": cancelled"));
+                Assert.Equal(false, App.State("GetStateC")["szumOnOffConf"]);
+                DeviceTests.LetGo();
+            }
+        }
     }
 }

@@ -101,7 +101,8 @@ namespace Stubs
             return Device;
         }
 
-        // What the user does to the soother: off, on, pair on, pair off, cry; stuck (its radio
+        // What the user does to the soother: off, on, pair on, pair off, cry, noise on, noise off
+        // (its own button); stuck (its radio
         // hangs: it advertises but answers no connection until switched off); nordic (a Nordic
         // one instead). Gives what to print.
         public static string DeviceAction(string action)
@@ -118,6 +119,10 @@ namespace Stubs
                     return null;
                 case "cry":
                     Device.Cry();
+                    return null;
+                case "noise on":
+                case "noise off":
+                    Device.Mode(action == "noise on");
                     return null;
                 case "stuck":
                     Device.Hang();
