@@ -161,8 +161,8 @@ namespace Android.App
         public Context Context { get; }
         public Window Window { get; } = new Window();
         public bool IsShowing { get; private set; }
-        public virtual void Show() { IsShowing = true; Stubs.Phone.Record("dialog", Describe()); }
-        public virtual void Dismiss() { IsShowing = false; }
+        public virtual void Show() { IsShowing = true; Stubs.Phone.Showing(this, true); Stubs.Phone.Record("dialog", Describe()); }
+        public virtual void Dismiss() { IsShowing = false; Stubs.Phone.Showing(this, false); }
         public virtual void Cancel() => Dismiss();
         public virtual void Hide() => Dismiss();
         internal virtual string Describe() => GetType().Name;

@@ -168,7 +168,18 @@ namespace Android.Hardware.Camera2
 
         public CameraDevice Device { get; }
 
-        public int SetRepeatingRequest(CaptureRequest request, CaptureCallback listener, Handler handler) => 0;
+        // The preview: each SurfaceTexture among the request's targets shows this camera's frames.
+        public int SetRepeatingRequest(CaptureRequest request, CaptureCallback listener, Handler handler)
+        {
+            foreach (Surface target in request.Targets)
+            {
+                if (target.Owner is SurfaceTexture texture)
+                {
+                    texture.Camera = int.Parse(Device.Id);
+                }
+            }
+            return 0;
+        }
 
         // A still capture puts a generated frame into each ImageReader among the request's targets.
         public int Capture(CaptureRequest request, CaptureCallback listener, Handler handler)

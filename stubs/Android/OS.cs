@@ -182,6 +182,16 @@ namespace Android.OS
         }
     }
 
+    // The UI thread's SynchronizationContext, as Xamarin.Android sets it: an await on the UI
+    // thread goes on there.
+    internal sealed class LooperSynchronizationContext : System.Threading.SynchronizationContext
+    {
+        readonly Looper looper;
+        internal LooperSynchronizationContext(Looper looper) { this.looper = looper; }
+        public override void Post(System.Threading.SendOrPostCallback d, object state) => looper.Post(() => d(state));
+        public override void Send(System.Threading.SendOrPostCallback d, object state) => looper.Invoke(() => { d(state); return true; });
+    }
+
     public class Handler : Java.Lang.Object
     {
         readonly Looper looper;

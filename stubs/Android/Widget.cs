@@ -56,6 +56,8 @@ namespace Android.Widget
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
+            // The layout's true rules, e.g. "alignParentBottom", "centerHorizontal".
+            internal readonly HashSet<string> Rules = new HashSet<string>();
         }
     }
 
@@ -182,6 +184,8 @@ namespace Android.Widget
     public interface IAdapter : IJavaObject
     {
         int Count { get; }
+        long GetItemId(int position);
+        View GetView(int position, View convertView, ViewGroup parent);
     }
 
     public abstract class BaseAdapter : Java.Lang.Object, IAdapter

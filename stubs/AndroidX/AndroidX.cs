@@ -1,6 +1,9 @@
 // Stand-in for the AndroidX libraries of Xamarin.AndroidX (RecyclerView, ConstraintLayout, Core,
 // AppCompat), as far as the app calls them.
 using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -98,12 +101,25 @@ namespace AndroidX.Core.App
 
 namespace AndroidX.Core.Content
 {
-    // Content Uris of the provider's authority name files by path under the app's data folder.
+    // A content Uri of the provider's authority (the manifest's <provider>) names a file by the
+    // path of its paths resource (external-path: under external storage) that holds it.
     public class FileProvider : Java.Lang.Object
     {
+        static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
+
         public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file)
         {
-            return Android.Net.Uri.Parse("content://" + authority + "/files" + new System.Uri(file.AbsolutePath).AbsolutePath);
+            XElement provider = XDocument.Load(Path.Combine(Stubs.Resources.Root, "Properties", "AndroidManifest.xml")).Descendants("provider").First(p => (string)p.Attribute(android + "authorities") == authority);
+            string paths = (string)provider.Element("meta-data").Attribute(android + "resource");
+            foreach (XElement path in XDocument.Load(Path.Combine(Stubs.Resources.Root, "Resources", "xml", paths.Substring(paths.IndexOf('/') + 1) + ".xml")).Root.Elements("external-path"))
+            {
+                string folder = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, (string)path.Attribute("path"));
+                if (file.AbsolutePath.StartsWith(folder))
+                {
+                    return Android.Net.Uri.Parse("content://" + authority + "/" + (string)path.Attribute("name") + "/" + file.AbsolutePath.Substring(folder.Length));
+                }
+            }
+            throw new Java.Lang.IllegalArgumentException("Failed to find configured root that contains " + file.AbsolutePath);
         }
     }
 }

@@ -45,23 +45,109 @@ namespace Stubs
             }
         }
 
+        // A view by its id's name, else by its tag.
         public static View FindView(string idName)
         {
             int id = Resources.IdOf("id", idName);
-            View view = Phone.OnUi(() => Phone.Foreground?.FindViewById(id));
+            View view = Phone.OnUi(() => id != 0 ? Phone.Foreground?.FindViewById(id) : Find<View>(Phone.Foreground?.ContentView, v => v.Tag?.ToString() == idName));
             return view ?? throw new InvalidOperationException("no view " + idName + " on the screen");
         }
+
+        // Each of the user's actions comes after a frame is drawn (Phone.Frame).
+        static T Act<T>(Func<T> action) => Phone.OnUi(() => { Phone.Frame(); return action(); });
 
         public static bool Click(string idName)
         {
             View view = FindView(idName);
-            return Phone.OnUi(() => view.PerformClick());
+            return Act(() => view.PerformClick());
         }
 
         public static void Seek(string idName, int progress)
         {
             SeekBar bar = (SeekBar)FindView(idName);
-            Phone.OnUi(() => bar.Drag(progress));
+            Act(() => { bar.Drag(progress); return true; });
+        }
+
+        // Taps the item at the position of a grid (its item click) or of a RecyclerView (its item
+        // view, or the first child that takes the click).
+        public static bool Item(string idName, int position)
+        {
+            View view = FindView(idName);
+            return Act(() =>
+            {
+                if (view is GridView grid)
+                {
+                    return position < grid.Adapter.Count && grid.PerformItemClick(grid.Adapter.GetView(position, null, grid), position, grid.Adapter.GetItemId(position));
+                }
+                View item = ((ViewGroup)view).GetChildAt(position);
+                return item != null && Press(item);
+            });
+        }
+
+        static bool Press(View view)
+        {
+            if (view.PerformClick())
+            {
+                return true;
+            }
+            ViewGroup group = view as ViewGroup;
+            for (int i = 0; group != null && i < group.ChildCount; i++)
+            {
+                if (group.GetChildAt(i).Visibility == ViewStates.Visible && Press(group.GetChildAt(i)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // Taps the yes (positive) or no (negative) button of the dialog on top.
+        public static bool Dialog(bool yes)
+        {
+            return Act(() =>
+            {
+                AlertDialog dialog = Phone.Dialogs().OfType<AlertDialog>().LastOrDefault(d => d.Buttons.Count > 0);
+                dialog?.Click(yes ? AlertDialog.ButtonPositive : AlertDialog.ButtonNegative);
+                return dialog != null;
+            });
+        }
+
+        // Drags a view with one finger from its middle onto the middle of another, as a drag's
+        // touch events come, each after a frame: down, a first move, the move onto the target
+        // (placed once the first move has shown it), a rest there, up.
+        public static void Drag(string idName, string targetIdName)
+        {
+            View view = FindView(idName);
+            View target = FindView(targetIdName);
+            float[] start = Act(() => Middle(view));
+            Touch(view, MotionEventActions.Down, start);
+            Touch(view, MotionEventActions.Move, start);
+            float[] end = Act(() => Middle(target));
+            Touch(view, MotionEventActions.Move, end);
+            Touch(view, MotionEventActions.Move, end);
+            Touch(view, MotionEventActions.Up, end);
+        }
+
+        static void Touch(View view, MotionEventActions action, float[] at)
+        {
+            Act(() =>
+            {
+                float[] place = Middle(view);
+                view.DispatchTouchEvent(new MotionEvent(action, at[0] - place[0] + view.Width / 2, at[1] - place[1] + view.Height / 2, at[0], at[1]));
+                return true;
+            });
+        }
+
+        // A view's middle on the screen.
+        static float[] Middle(View view)
+        {
+            float[] at = { view.Width / 2f, view.Height / 2f };
+            for (View v = view; v != null; v = v.Parent as View)
+            {
+                at[0] += v.GetX();
+                at[1] += v.GetY();
+            }
+            return at;
         }
 
         public static void Back() => Phone.Back();
@@ -111,7 +197,7 @@ namespace Stubs
             {
                 return;
             }
-            string id = view.Id == View.NoId ? "" : Resources.NameOf(view.Id).name + " ";
+            string id = view.Id != View.NoId ? Resources.NameOf(view.Id).name + " " : view.Tag != null ? view.Tag + " " : "";
             string shown = view is TextView t && !string.IsNullOrEmpty(t.Text) ? " \"" + t.Text + "\"" : "";
             if (id != "" || shown != "")
             {
@@ -126,9 +212,9 @@ namespace Stubs
             }
         }
 
-        static T Find<T>(View view) where T : View
+        static T Find<T>(View view, Func<T, bool> test = null) where T : View
         {
-            if (view is T found)
+            if (view is T found && (test == null || test(found)))
             {
                 return found;
             }
@@ -136,7 +222,7 @@ namespace Stubs
             {
                 for (int i = 0; i < group.ChildCount; i++)
                 {
-                    T child = Find<T>(group.GetChildAt(i));
+                    T child = Find<T>(group.GetChildAt(i), test);
                     if (child != null)
                     {
                         return child;
@@ -164,6 +250,13 @@ namespace Stubs
                 case "seek":
                     Seek(words[1], int.Parse(words[2]));
                     return null;
+                case "item":
+                    return Item(words[1], int.Parse(words[2])) ? null : "(nothing happens)";
+                case "drag":
+                    Drag(words[1], words[2]);
+                    return null;
+                case "dialog":
+                    return Dialog(words[1] == "yes") ? null : "(no dialog)";
                 case "back":
                     Back();
                     return null;

@@ -48,15 +48,4 @@ namespace Stubs
         public static void StopAdvertising(AdvertiseCallback callback) { }
         public static BluetoothGatt ConnectGatt(BluetoothDevice device, BluetoothGattCallback callback) => null;
     }
-
-    public static class CameraFrames
-    {
-        public static byte[] Jpeg(int width, int height, int camera) => new byte[0];
-        public static Android.Media.Image Yuv(int width, int height, int camera) => null;
-    }
-
-    public static class Drawing
-    {
-        public static Bitmap DrawView(View view) => Bitmap.CreateBitmap(Math.Max(1, view.Width), Math.Max(1, view.Height), Bitmap.Config.Argb8888);
-    }
 }

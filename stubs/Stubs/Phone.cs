@@ -13,6 +13,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Util;
+using Android.Views;
 
 namespace Stubs
 {
@@ -33,6 +34,7 @@ namespace Stubs
         static readonly List<(BroadcastReceiver receiver, IntentFilter filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
         static readonly Dictionary<int, Notification> notifications = new Dictionary<int, Notification>();
         static readonly HashSet<string> denied = new HashSet<string>();
+        static readonly List<Dialog> dialogs = new List<Dialog>();
         static int startId;
         static bool background;
 
@@ -71,6 +73,7 @@ namespace Stubs
             Killed = false;
             background = false;
             MainLooper = new Looper("main");
+            MainLooper.Post(() => SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(MainLooper)));
             App = new PhoneApplication();
             Resources.Load(resourceClass);
             Type main = Activities().First(t => t.GetCustomAttribute<ActivityAttribute>().MainLauncher);
@@ -114,6 +117,7 @@ namespace Stubs
                 receivers.Clear();
                 notifications.Clear();
                 denied.Clear();
+                dialogs.Clear();
             }
         }
 
@@ -354,15 +358,50 @@ namespace Stubs
             {
                 activity.PerformResume();
             }
+            MainLooper.Post(Frame);
+        }
+
+        // A frame: the foreground activity's views laid out on the screen (Layouts.Pass). One is
+        // drawn after an activity shows and before each of the user's actions (Driver).
+        public static void Frame()
+        {
+            View content = Foreground?.ContentView;
+            if (content != null)
+            {
+                Layouts.Pass(content, Metrics.WidthPixels, Metrics.HeightPixels);
+            }
+        }
+
+        // The dialogs on the screen, the last shown on top.
+        public static void Showing(Dialog dialog, bool shown)
+        {
+            lock (sync)
+            {
+                dialogs.Remove(dialog);
+                if (shown)
+                {
+                    dialogs.Add(dialog);
+                }
+            }
+        }
+
+        public static List<Dialog> Dialogs()
+        {
+            lock (sync)
+            {
+                return new List<Dialog>(dialogs);
+            }
         }
 
         // Another app takes the intent (chooser, settings, browser): ours goes behind it until the
-        // user comes back (back, resume). The gallery answers at once with its picture.
+        // user comes back (back, resume). The gallery (also picked in a chooser) answers at once
+        // with its picture.
         static void OtherApp(Activity caller, Intent intent, int requestCode)
         {
             Record("intent", intent.Action + (intent.Data != null ? " " + intent.Data : "") + Extras(intent));
             Activity top = Foreground;
-            if (intent.Action == Intent.ActionGetContent && caller != null)
+            Intent target = intent.Action == Intent.ActionChooser ? (Intent)intent.Extras[Intent.ExtraIntent] : intent;
+            if (target.Action == Intent.ActionGetContent && caller != null)
             {
                 string file = GalleryFile;
                 Intent data = file == null ? null : new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(file)));
