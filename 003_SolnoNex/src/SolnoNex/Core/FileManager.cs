@@ -86,9 +86,7 @@ namespace SolnoNex.Core
                 photoFile = CreateImageFile();
             }
 
-            // OpenOrCreate does not truncate, so writing a smaller JPEG over a larger one leaves
-            // old trailing bytes in the file.
-            FileStream fOut = new FileStream(photoFile.Path, FileMode.OpenOrCreate);
+            FileStream fOut = new FileStream(photoFile.Path, FileMode.Create);
             bmp.Compress(Bitmap.CompressFormat.Jpeg, 100, fOut);
             fOut.Close();
 
@@ -181,7 +179,7 @@ namespace SolnoNex.Core
                     saveImageResult.Uri = uri;
                 }
 
-                FileStream fOut = new FileStream(path, FileMode.OpenOrCreate);
+                FileStream fOut = new FileStream(path, FileMode.Create);
                 saveImageResult.Bitmap.Compress(Bitmap.CompressFormat.Jpeg, 100, fOut);
                 fOut.Close();
                 return saveImageResult;
