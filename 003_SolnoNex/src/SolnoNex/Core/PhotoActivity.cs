@@ -443,6 +443,7 @@ namespace SolnoNex.Core
                 editFlip = PhotoEditMove.Flip.Horizontally;
             photoEditManager.PhotoEditMoves.Add(new PhotoEditMove(PhotoEditMove.PhotoEditType.ImageSlide, 0, editFlip, 0));
             cropView.CropImageView.SetImageFlip(flip);
+            initialEvent = true;
             cropView.CropImageView.SetImageUri(currentImageUri, currentImageUri);
             currentFlip = editFlip;
         }
@@ -1040,6 +1041,7 @@ namespace SolnoNex.Core
             }
             currentFlip = flip;
             cropView.CropImageView.SetImageFlip(flp);
+            initialEvent = true;
             cropView.CropImageView.SetImageUri(currentImageUri, currentImageUri);
             // The flip is applied only for this load and then reset to None, so later reloads are
             // not flipped again.
@@ -2012,6 +2014,7 @@ namespace SolnoNex.Core
                 flp = Flip.Vertically;
             }
             cropView.CropImageView.SetImageFlip(flp);
+            initialEvent = true;
             cropView.CropImageView.SetImageUri(currentImageUri, currentImageUri);
         }
         public bool CheckImageContainsSticker()
