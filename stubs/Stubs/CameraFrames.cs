@@ -42,14 +42,14 @@ namespace Stubs
         // both views of one interleaved VU block (V starts it, U one byte later).
         public static Android.Media.Image Yuv(int width, int height, int camera)
         {
-            SKBitmap picture = Picture(width, height, camera).Sk;
+            SKColor[] picture = Picture(width, height, camera).Sk.Pixels;
             byte[] y = new byte[width * height];
             byte[] vu = new byte[width * height / 2];
             for (int row = 0; row < height; row++)
             {
                 for (int col = 0; col < width; col++)
                 {
-                    SKColor c = picture.GetPixel(col, row);
+                    SKColor c = picture[row * width + col];
                     y[row * width + col] = Clamp(0.299 * c.Red + 0.587 * c.Green + 0.114 * c.Blue);
                     if (row % 2 == 0 && col % 2 == 0)
                     {
