@@ -13,6 +13,7 @@ namespace Host
             string data = args.Length > 0 ? args[0] : Phone.DefaultDataFolder;
             Console.WriteLine("data folder: " + data);
             Console.WriteLine("device: " + Driver.NewDevice());
+            OtherPhone.Hash = ElleVex.Utils.LanteVexHashGenerator.EncryptMac;
             Driver.Launch(typeof(SolnoNex.Resource).Assembly, typeof(SolnoNex.Resource), data);
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

@@ -129,6 +129,38 @@ namespace Stubs
             }
         }
 
+        // A second phone beside this one, bound to the soother in range (null: none).
+        public static OtherPhone SecondPhone { get; private set; }
+
+        // on [connected] [background] [disconnect] [monitoring]: a second phone advertising that
+        // record, in place of the last one; off: it goes; nothing: the phone records on the air,
+        // this phone's and the second's. Gives what to print.
+        public static string PhoneAction(string action)
+        {
+            string[] words = action.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return string.Join("\n", Radio.Advertisements.Select(a => "this phone: " + Encoding.ASCII.GetString(a.ManufacturerSpecificData[OtherPhone.Company]))
+                    .Append("second phone: " + (SecondPhone?.Record ?? "off")));
+            }
+            if (words[0] != "on" && words[0] != "off")
+            {
+                return "unknown phone action: " + action;
+            }
+            if (SecondPhone != null)
+            {
+                Radio.Remove(SecondPhone);
+                SecondPhone = null;
+            }
+            if (words[0] == "off")
+            {
+                return null;
+            }
+            SecondPhone = new OtherPhone("5A:0E:00:00:00:02", Device.Address, words.Contains("connected"), words.Contains("background"), words.Contains("disconnect"), words.Contains("monitoring"));
+            Radio.Add(SecondPhone);
+            return "second phone: " + SecondPhone.Record;
+        }
+
         // What the page's script gives back to the scripts the app evaluates ("null" by default).
         public static void Answer(string value) => Phone.ScriptAnswer = value == null || value == "null" ? null : (Func<string, string>)(script => value);
 
@@ -238,6 +270,8 @@ namespace Stubs
                     return null;
                 case "device":
                     return DeviceAction(rest);
+                case "phone":
+                    return PhoneAction(rest);
                 case "answer":
                     Answer(rest);
                     return null;

@@ -267,15 +267,18 @@ namespace Stubs
         }
 
         // The advertisement and scan response as the air carries them (62 bytes, zero padded):
-        // the name, the manufacturer data after its company id (little-endian) and the 16-bit
-        // service UUIDs (the devices advertise only UUIDs on the Bluetooth base).
+        // the name if it has one, the manufacturer data after its company id (little-endian) and
+        // the 16-bit service UUIDs (the devices advertise only UUIDs on the Bluetooth base).
         static byte[] RawRecord(Peripheral peripheral, Dictionary<int, byte[]> data)
         {
             List<byte> raw = new List<byte>();
-            byte[] name = Encoding.ASCII.GetBytes(peripheral.Name);
-            raw.Add((byte)(name.Length + 1));
-            raw.Add(0x09);
-            raw.AddRange(name);
+            if (peripheral.Name != null)
+            {
+                byte[] name = Encoding.ASCII.GetBytes(peripheral.Name);
+                raw.Add((byte)(name.Length + 1));
+                raw.Add(0x09);
+                raw.AddRange(name);
+            }
             foreach (var pair in data)
             {
                 raw.Add((byte)(pair.Value.Length + 3));
