@@ -13,7 +13,7 @@ namespace SolnoNex.Tests
     public class DeviceTests
     {
         // The app with the soother bound to it (by a first launch), its page ready.
-        static App Bound()
+        internal static App Bound()
         {
             string data;
             using (App first = new App())
