@@ -7,6 +7,17 @@ namespace SolnoNex.Tests
 {
     public class AlarmTests
     {
+        // The app bound and connected to the device, with these settings on and the noise playing.
+        static App Monitoring(Soother device, string settings)
+        {
+            App app = DeviceTests.Bound();
+            DeviceTests.Connected();
+            Driver.Js("MainCoreControllerEx", "SetState", settings);
+            App.Until(() => device.NoiseOn);
+            DeviceTests.Connected();
+            return app;
+        }
+
         [Fact]
         public void MelodyListHasTheDefaultFirstThenTheSounds()
         {
@@ -40,16 +51,11 @@ namespace SolnoNex.Tests
         }
 
         [Fact]
-        public void ACryWhileMonitoringOpensTheAlarmOnceAMinuteAndAcceptingItStopsTheNoise()
+        public void ACryWhileMonitoringOpensTheAlarmAndAcceptingItStopsTheNoise()
         {
             Soother device = Driver.NewDevice();
-            using (DeviceTests.Bound())
+            using (Monitoring(device, "{\"nianiaOnOffConf\":true,\"szumOnOffConf\":true}"))
             {
-                DeviceTests.Connected();
-                Driver.Js("MainCoreControllerEx", "SetState", "{\"nianiaOnOffConf\":true,\"szumOnOffConf\":true}");
-                App.Until(() => device.NoiseOn);
-                DeviceTests.Connected();
-
                 Driver.DeviceAction("cry");
                 Assert.NotNull(App.Wait("notification", t => t.EndsWith(": SolnoNex is watching - Your baby is crying")));
                 Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity created"));
@@ -73,12 +79,8 @@ namespace SolnoNex.Tests
         public void AnotherCryWithinTheMinuteOpensNoSecondAlarm()
         {
             Soother device = Driver.NewDevice();
-            using (DeviceTests.Bound())
+            using (Monitoring(device, "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}"))
             {
-                DeviceTests.Connected();
-                Driver.Js("MainCoreControllerEx", "SetState", "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}");
-                App.Until(() => device.NoiseOn);
-                DeviceTests.Connected();
                 Driver.DeviceAction("cry");
                 Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity created"));
                 Driver.Js("Host", "OpenMainActivity");
@@ -97,12 +99,8 @@ namespace SolnoNex.Tests
         public void NoAlarmWhenNeitherAlarmNorMonitorIsOn()
         {
             Soother device = Driver.NewDevice();
-            using (DeviceTests.Bound())
+            using (Monitoring(device, "{\"szumOnOffConf\":true}"))
             {
-                DeviceTests.Connected();
-                Driver.Js("MainCoreControllerEx", "SetState", "{\"szumOnOffConf\":true}");
-                App.Until(() => device.NoiseOn);
-                DeviceTests.Connected();
                 Driver.DeviceAction("cry");
                 Assert.Null(App.Wait("activity", t => t == "AlarmViewActivity created", 4));
                 DeviceTests.LetGo();
@@ -113,11 +111,8 @@ namespace SolnoNex.Tests
         public void LosingTheDeviceInTheBackgroundRaisesTheNoContactAlarmAfterAMinuteAndItsReturnClosesIt()
         {
             Soother device = Driver.NewDevice();
-            using (DeviceTests.Bound())
+            using (Monitoring(device, "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}"))
             {
-                DeviceTests.Connected();
-                Driver.Js("MainCoreControllerEx", "SetState", "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}");
-                App.Until(() => device.NoiseOn);
                 Driver.Home();
                 Driver.DeviceAction("off");
                 DateTime off = DateTime.Now;
@@ -136,11 +131,8 @@ namespace SolnoNex.Tests
         public void ADeviceComingBackWithOtherSettingsInTheBackgroundGivesItsNoticeUntilTheAppResumes()
         {
             Soother device = Driver.NewDevice();
-            using (DeviceTests.Bound())
+            using (Monitoring(device, "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}"))
             {
-                DeviceTests.Connected();
-                Driver.Js("MainCoreControllerEx", "SetState", "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}");
-                App.Until(() => device.NoiseOn);
                 Driver.Home();
                 Driver.DeviceAction("off");
                 System.Threading.Thread.Sleep(3000);
