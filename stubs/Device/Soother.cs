@@ -33,7 +33,7 @@ namespace Stubs
 
         public bool Nordic { get; }
         public byte[] DeviceId { get; }
-        public byte[] Version { get; } = { 0x02, 0x00, 0x00, 0x05 };
+        public byte[] Version { get; set; } = { 0x02, 0x00, 0x00, 0x05 };
 
         public bool On { get; private set; } = true;
         public bool Stuck { get; private set; }

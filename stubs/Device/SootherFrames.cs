@@ -21,6 +21,64 @@ namespace Stubs
             }
         }
 
+        // Its bootloader (the app's 0x08 with 1 starts it; it answers the other frames as before),
+        // and the firmware image written to it (0x09 on a PICC device, 0x0A on a Nordic one).
+        public bool Bootloader { get; private set; }
+        public byte[] Image { get; private set; }
+
+        int refuse = -1;
+
+        // The chunk written next at this address is refused once (status 1), as one the device
+        // could not write.
+        public void RefuseChunk(int address)
+        {
+            lock (sync)
+            {
+                refuse = address;
+            }
+        }
+
+        // The answer to 0x08 goes out in the application; then it restarts in the bootloader:
+        // silent for a moment (the link drops), then advertising again.
+        void Restart()
+        {
+            Phone.Record("device", "restarting in the bootloader");
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                await System.Threading.Tasks.Task.Delay(200);
+                Power(false);
+                await System.Threading.Tasks.Task.Delay(2000);
+                Power(true);
+            });
+        }
+
+        // `AA 09|0A c addr(2) total(2) data crc`: the data goes to its address in an image of the
+        // total size (a new one from address 0). After the last chunk it runs the application
+        // again, with the image's version: its first four bytes.
+        byte[] Chunk(byte[] request, int size)
+        {
+            int address = request[3] | request[4] << 8;
+            int total = request[5] | request[6] << 8;
+            if (address == refuse)
+            {
+                refuse = -1;
+                Phone.Record("device", "chunk at " + address + " refused");
+                return Reply(request, 1);
+            }
+            if (address == 0 || Image?.Length != total)
+            {
+                Image = new byte[total];
+            }
+            Array.Copy(request, 7, Image, address, size);
+            if (address + size >= total)
+            {
+                Bootloader = false;
+                Version = Image.Take(4).ToArray();
+                Phone.Record("device", "flashed " + total + " bytes, version " + string.Join(".", Version));
+            }
+            return Reply(request, 0);
+        }
+
         // The reply to a request; null when the frame is not one (no header, bad CRC) or the
         // command is not answered.
         byte[] Answer(byte[] request)
@@ -70,8 +128,20 @@ namespace Stubs
                 case 0x0E:
                     reply = Reply(request, 0, Sensitivity[0], Sensitivity[1], Sensitivity[2], Sensitivity[3], Sensitivity[4], Sensitivity[5]);
                     break;
-                // 0x08 (boot mode), 0x09 and 0x0A (PICC and Nordic flash writes): the bootloader's
-                // part, not answered yet.
+                case 0x08:
+                    reply = Reply(request, 0, (byte)(Bootloader ? 1 : 2));
+                    if (request[3] == 1 && !Bootloader)
+                    {
+                        Bootloader = true;
+                        Restart();
+                    }
+                    break;
+                case 0x09:
+                    reply = Chunk(request, 8);
+                    break;
+                case 0x0A:
+                    reply = Chunk(request, 12);
+                    break;
                 default:
                     return null;
             }

@@ -129,6 +129,15 @@ namespace Stubs
             }
         }
 
+        // A remote config value on the server (e.g. flash_enabled false); the app gets it at its next fetch.
+        public static void Config(string key, string value)
+        {
+            lock (Firebase.RemoteConfig.FirebaseRemoteConfig.Server)
+            {
+                Firebase.RemoteConfig.FirebaseRemoteConfig.Server[key] = value;
+            }
+        }
+
         // What the page's script gives back to the scripts the app evaluates ("null" by default).
         public static void Answer(string value) => Phone.ScriptAnswer = value == null || value == "null" ? null : (Func<string, string>)(script => value);
 
@@ -238,6 +247,9 @@ namespace Stubs
                     return null;
                 case "device":
                     return DeviceAction(rest);
+                case "config":
+                    Config(words[1], words[2]);
+                    return null;
                 case "answer":
                     Answer(rest);
                     return null;
