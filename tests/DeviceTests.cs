@@ -13,7 +13,7 @@ namespace SolnoNex.Tests
     public class DeviceTests
     {
         // The app with the soother bound to it (by a first launch), its page ready.
-        static App Bound()
+        internal static App Bound()
         {
             string data;
             using (App first = new App())
@@ -29,7 +29,7 @@ namespace SolnoNex.Tests
 
         // Connected and read, then a few more rounds of the service loop, so that what the page
         // sets next is not taken back by the first reads.
-        static void Connected()
+        internal static void Connected()
         {
             App.Until(() => (bool)App.State()["isConnectedToDeviceState"], 20);
             int requests = Driver.Device.Requests;
@@ -41,7 +41,7 @@ namespace SolnoNex.Tests
         // its 60 s no-contact task; on a phone the app's KillProcess ends it, here it outlives the
         // app and, with noise, niania or alarm on, throws on a pool thread (the controller's event
         // is null after Destroy), which ends the test run.
-        static void LetGo()
+        internal static void LetGo()
         {
             Driver.DeviceAction("pair on");
             App.Until(() => !(bool)App.State()["isConnectedToDeviceState"]);
