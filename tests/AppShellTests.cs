@@ -203,7 +203,6 @@ namespace SolnoNex.Tests
                 Assert.NotNull(App.Wait("intent", t => t == "android.settings.LOCATION_SOURCE_SETTINGS"));
                 Driver.Location(true);
                 Driver.Back();
-                try { App.Until(() => !Driver.Screen().Contains("toastWrapper")); } catch { Console.WriteLine(Driver.Screen()); Console.WriteLine(string.Join("\n", Phone.Events().TakeLast(25))); throw; }
                 App.Until(() => !Driver.Screen().Contains("toastWrapper"));
             }
         }
@@ -219,9 +218,8 @@ namespace SolnoNex.Tests
                 Assert.Contains("permissionButton", Driver.Screen());
                 Driver.Click("moreButton");
                 Assert.NotNull(App.Wait("intent", t => t.StartsWith("android.intent.action.VIEW https://")));
-                Driver.Back();
                 Driver.Grant("ACCESS_FINE_LOCATION");
-                Driver.Resume();
+                Driver.Back();
                 App.Until(() => !Driver.Screen().Contains("noPermissionCameraDialog"));
 
                 Driver.Deny("CAMERA");
