@@ -35,18 +35,20 @@ namespace SolnoNex.Tests
                 Assert.NotNull(App.Wait("device", t => t == "restarting in the bootloader"));
                 Assert.Equal("flash", (string)App.Cmd("flashGetStateFlag")["flashStateFlag"]);
                 Assert.NotNull(App.Wait("js", t => t == "MainCoreControllerExHostDataMessageQEx(\"onDeviceFlashProccess\",null)"));
-                Assert.Contains("Switching to bootloader", Info());
 
                 Assert.NotNull(App.Wait("device", t => t == "chunk at 256 refused", 30));
                 Assert.NotNull(App.Wait("device", t => t == "flashed 1024 bytes, version 2.0.0.6"));
                 Assert.Equal(Asset("deviceflash-picc.bin.enc"), device.Image);
                 Assert.False(device.Bootloader);
                 Assert.Equal(new byte[] { 2, 0, 0, 6 }, AdvertisedVersion(device));
-                Assert.Contains("\"text\":\"New version: 02000006\"", Info());
-                Assert.Contains("\"text\":\"Uploaded: 50%\"", Info());
-                App.Until(() => Info().Contains(Done), 40);
+                // The progress list is read once the flash has ended: the loop adds to it unguarded.
+                Assert.NotNull(App.Wait("analytics", t => t.Contains("flash_status=FlashFinished"), 40));
+                string info = Info();
+                Assert.Contains("Switching to bootloader", info);
+                Assert.Contains("\"text\":\"New version: 02000006\"", info);
+                Assert.Contains("\"text\":\"Uploaded: 50%\"", info);
+                Assert.Contains(Done, info);
                 Assert.Equal("idle", (string)App.Cmd("flashGetStateFlag")["flashStateFlag"]);
-                Assert.NotNull(App.Wait("analytics", t => t.Contains("flash_status=FlashFinished")));
                 DeviceTests.LetGo();
             }
         }
@@ -65,7 +67,8 @@ namespace SolnoNex.Tests
                 Assert.NotNull(App.Wait("device", t => t == "flashed 1152 bytes, version 2.0.0.6"));
                 Assert.Equal(Asset("deviceflash-nordic.bin.enc"), device.Image);
                 Assert.Equal(new byte[] { 2, 0, 0, 6 }, AdvertisedVersion(device));
-                App.Until(() => Info().Contains(Done), 40);
+                Assert.NotNull(App.Wait("analytics", t => t.Contains("flash_status=FlashFinished"), 40));
+                Assert.Contains(Done, Info());
                 Assert.DoesNotContain("bootloader", Info());
                 Assert.Null(App.Wait("device", t => t.Contains("bootloader"), 0));
                 DeviceTests.LetGo();
