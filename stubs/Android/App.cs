@@ -52,7 +52,6 @@ namespace Android.App
         protected virtual void OnNewIntent(Intent intent) { }
         protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
         public virtual void OnBackPressed() => Finish();
-        public virtual void OnAttachedToWindow() { }
         public virtual void OnDetachedFromWindow() { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
         public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e) => false;
@@ -70,7 +69,6 @@ namespace Android.App
         public virtual void StartActivityForResult(Intent intent, int requestCode) => Stubs.Phone.StartActivityForResult(this, intent, requestCode);
         public virtual void SetResult([GeneratedEnum] Result resultCode) { }
         public virtual void SetResult([GeneratedEnum] Result resultCode, Intent data) { }
-        public virtual void OverridePendingTransition(int enterAnim, int exitAnim) { }
         public void RequestPermissions(string[] permissions, int requestCode) => Stubs.Phone.RequestPermissions(this, permissions, requestCode);
         public virtual bool ShouldShowRequestPermissionRationale(string permission) => Stubs.Phone.ShouldShowRequestPermissionRationale(permission);
 
@@ -133,7 +131,6 @@ namespace Android.App
         public string Icon { get; set; }
         public bool NoHistory { get; set; }
         public bool Exported { get; set; }
-        public bool ExcludeFromRecents { get; set; }
         public bool ShowWhenLocked { get; set; }
         public bool TurnScreenOn { get; set; }
     }
@@ -274,8 +271,6 @@ namespace Android.App
             public Builder SetPriority(int priority) => this;
             public Builder SetChannelId(string channelId) => this;
             public Builder SetDefaults(NotificationDefaults defaults) => this;
-            public Builder SetAutoCancel(bool autoCancel) => this;
-            public Builder SetOngoing(bool ongoing) => this;
             public Notification Build() => notification;
         }
     }
@@ -286,8 +281,6 @@ namespace Android.App
         public string Id { get; }
         public string Description { get; set; }
         public NotificationVisibility LockscreenVisibility { get; set; }
-        public void SetSound(Android.Net.Uri sound, Android.Media.AudioAttributes audioAttributes) { }
-        public void EnableVibration(bool vibration) { }
     }
 
     public class NotificationManager : Java.Lang.Object

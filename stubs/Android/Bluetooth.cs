@@ -70,7 +70,6 @@ namespace Android.Bluetooth
         public State State => Stubs.Radio.Enabled ? State.On : State.Off;
         public bool Enable() { Stubs.Radio.SetEnabled(true); return true; }
         public bool Disable() { Stubs.Radio.SetEnabled(false); return true; }
-        public bool IsMultipleAdvertisementSupported => true;
         public LE.BluetoothLeScanner BluetoothLeScanner => Stubs.Radio.Enabled ? Stubs.Radio.Scanner : null;
         public LE.BluetoothLeAdvertiser BluetoothLeAdvertiser => Stubs.Radio.Enabled ? Stubs.Radio.Advertiser : null;
         public BluetoothDevice GetRemoteDevice(string address) => Stubs.Radio.GetDevice(address);
@@ -149,7 +148,6 @@ namespace Android.Bluetooth
         public byte[] GetValue() { lock (this) { return value; } }
         public bool SetValue(byte[] value) { lock (this) { this.value = value; } return true; }
         public bool AddDescriptor(BluetoothGattDescriptor descriptor) { descriptors.Add(descriptor); return true; }
-        public BluetoothGattDescriptor GetDescriptor(UUID uuid) => descriptors.Find(d => d.Uuid.Equals(uuid));
     }
 
     public class BluetoothGattDescriptor : Java.Lang.Object
@@ -314,7 +312,6 @@ namespace Android.Bluetooth.LE
             public Builder SetAdvertiseMode(AdvertiseMode advertiseMode) => this;
             public Builder SetTxPowerLevel(AdvertiseTx txPowerLevel) => this;
             public Builder SetConnectable(bool connectable) => this;
-            public Builder SetTimeout(int timeoutMillis) => this;
             public AdvertiseSettings Build() => settings;
         }
     }

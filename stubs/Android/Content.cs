@@ -18,7 +18,6 @@ namespace Android.Content
         public const string LocationService = "location";
         public const string NotificationService = "notification";
         public const string VibratorService = "vibrator";
-        public const string LayoutInflaterService = "layout_inflater";
 
         protected Context() { }
         protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
@@ -114,12 +113,8 @@ namespace Android.Content
         public Intent PutExtra(string name, bool value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, int value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, IParcelable value) { extras[name] = value; return this; }
-        public IParcelable GetParcelableExtra(string name) => extras.TryGetValue(name, out object v) ? v as IParcelable : null;
 
-        public string GetStringExtra(string name) => extras.TryGetValue(name, out object v) ? v as string : null;
-        public bool GetBooleanExtra(string name, bool defaultValue) => extras.TryGetValue(name, out object v) && v is bool b ? b : defaultValue;
         public int GetIntExtra(string name, int defaultValue) => extras.TryGetValue(name, out object v) && v is int i ? i : defaultValue;
-        public bool HasExtra(string name) => extras.ContainsKey(name);
 
         public static Intent CreateChooser(Intent target, string title)
         {
@@ -264,7 +259,6 @@ namespace Android.Content.Res
         public Java.IO.FileDescriptor FileDescriptor => new Java.IO.FileDescriptor(FilePath);
         public long StartOffset => 0;
         public long Length { get; }
-        public long DeclaredLength => Length;
         public void Close() { }
     }
 

@@ -195,7 +195,6 @@ namespace Android.Hardware.Camera2
             return 0;
         }
 
-        public void StopRepeating() { }
         public void Close() { }
 
         public abstract class StateCallback : Java.Lang.Object

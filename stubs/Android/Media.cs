@@ -34,7 +34,6 @@ namespace Android.Media
 
         public void SetDataSource(Java.IO.FileDescriptor fd, long offset, long length) => source = fd.Path;
         public void SetVolume(float leftVolume, float rightVolume) { }
-        public bool Looping { get; set; }
 
         // As on a phone, Prepared is raised after Prepare returns.
         public void Prepare()
@@ -91,7 +90,6 @@ namespace Android.Media
     public class ExifInterface : Java.Lang.Object
     {
         public const string TagOrientation = "Orientation";
-        public const int OrientationNormal = 1;
         public const int OrientationRotate90 = 6;
         public const int OrientationRotate180 = 3;
         public const int OrientationRotate270 = 8;

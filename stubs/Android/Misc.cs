@@ -55,7 +55,6 @@ namespace Android.Util
         public static int Debug(string tag, string msg) { Console.WriteLine(tag + ": " + msg); return 0; }
         public static int Error(string tag, string msg) { Console.WriteLine(tag + ": " + msg); return 0; }
         public static int Info(string tag, string msg) { Console.WriteLine(tag + ": " + msg); return 0; }
-        public static int Warn(string tag, string msg) { Console.WriteLine(tag + ": " + msg); return 0; }
     }
 
     public class Size : Java.Lang.Object
@@ -109,7 +108,6 @@ namespace Android.Net
         public string Scheme => uri?.Scheme;
         public string Host => uri?.Host;
         public string Path => uri == null ? text : Stubs.Phone.PathOf(this, System.Uri.UnescapeDataString(uri.AbsolutePath));
-        public string LastPathSegment => System.IO.Path.GetFileName(Path);
 
         public string GetQueryParameter(string key)
         {
@@ -152,14 +150,11 @@ namespace Android.Provider
 
     public static class MediaStore
     {
-        public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
-        public const string ExtraOutput = "output";
 
         public static class Images
         {
             public static class Media
             {
-                public static Android.Net.Uri ExternalContentUri => Android.Net.Uri.Parse("content://media/external/images/media");
                 public static Android.Graphics.Bitmap GetBitmap(ContentResolver cr, Android.Net.Uri url)
                 {
                     using (Stream stream = cr.OpenInputStream(url))

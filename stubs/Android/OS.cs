@@ -11,7 +11,6 @@ namespace Android.OS
         Kitkat = 19,
         Lollipop = 21,
         M = 23,
-        N = 24,
         O = 26,
         OMr1 = 27,
         P = 28,
@@ -64,7 +63,6 @@ namespace Android.OS
         }
 
         public static Looper MainLooper => Stubs.Phone.MainLooper;
-        public static Looper MyLooper() => Stubs.Phone.MainLooper;
 
         internal bool IsCurrentThread => System.Threading.Thread.CurrentThread == thread;
 
@@ -231,16 +229,7 @@ namespace Android.OS
         public bool HasVibrator => true;
         public void Vibrate(long milliseconds) => Stubs.Phone.Record("vibrate", milliseconds + " ms");
         public void Vibrate(long[] pattern, int repeat) => Stubs.Phone.Record("vibrate", string.Join(",", pattern) + " repeat " + repeat);
-        public void Vibrate(VibrationEffect effect) => Stubs.Phone.Record("vibrate", effect.Describe);
         public void Cancel() => Stubs.Phone.Record("vibrate", "cancel");
-    }
-
-    public class VibrationEffect : Java.Lang.Object
-    {
-        VibrationEffect(string describe) { Describe = describe; }
-        internal string Describe { get; }
-        public static VibrationEffect CreateOneShot(long milliseconds, int amplitude) => new VibrationEffect(milliseconds + " ms");
-        public static VibrationEffect CreateWaveform(long[] timings, int repeat) => new VibrationEffect(string.Join(",", timings) + " repeat " + repeat);
     }
 
     public class ParcelUuid : Java.Lang.Object, IParcelable

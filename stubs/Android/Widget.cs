@@ -69,7 +69,6 @@ namespace Android.Widget
 
         public virtual string Text { get; set; } = "";
         public Color CurrentTextColor { get; private set; }
-        public float TextSize { get; set; }
         public void SetText(int resid) => Text = Resources.GetString(resid);
         public void SetText(string text, BufferType type) => Text = text;
         public void SetTextColor(Color color) => CurrentTextColor = color;
@@ -95,7 +94,6 @@ namespace Android.Widget
 
         public virtual Drawable Drawable { get; private set; }
         public ScaleType CurrentScaleType { get; private set; } = ScaleType.FitCenter;
-        public Matrix ImageMatrix { get; set; } = new Matrix();
         public ColorFilter ColorFilter { get; private set; }
 
         public virtual void SetImageDrawable(Drawable drawable) => Drawable = drawable;
@@ -104,10 +102,8 @@ namespace Android.Widget
         public virtual void SetImageURI(Android.Net.Uri uri) => Drawable = uri == null ? null : new BitmapDrawable(Resources, BitmapFactory.DecodeFile(uri.Path));
         public void SetScaleType(ScaleType scaleType) => CurrentScaleType = scaleType;
         public void SetAdjustViewBounds(bool adjustViewBounds) { }
-        public void SetImageMatrix(Matrix matrix) => ImageMatrix = matrix;
         public void SetColorFilter(Color color) => ColorFilter = new ColorFilter(color);
         public void SetColorFilter(ColorFilter filter) => ColorFilter = filter;
-        public void ClearColorFilter() => ColorFilter = null;
 
         public sealed class ScaleType : Java.Lang.Object
         {
@@ -115,12 +111,8 @@ namespace Android.Widget
             ScaleType(string name) { this.name = name; }
             public static ScaleType Matrix { get; } = new ScaleType("MATRIX");
             public static ScaleType FitXy { get; } = new ScaleType("FIT_XY");
-            public static ScaleType FitStart { get; } = new ScaleType("FIT_START");
             public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
-            public static ScaleType FitEnd { get; } = new ScaleType("FIT_END");
             public static ScaleType Center { get; } = new ScaleType("CENTER");
-            public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
-            public static ScaleType CenterInside { get; } = new ScaleType("CENTER_INSIDE");
             public override string ToString() => name;
         }
     }
@@ -268,7 +260,6 @@ namespace Android.Widget
             return toast;
         }
 
-        public void SetGravity(GravityFlags gravity, int xOffset, int yOffset) { }
 
         public void Show() => Stubs.Phone.Record("toast", Stubs.Layouts.VisibleText(View) ?? text);
         public void Cancel() { }

@@ -60,8 +60,6 @@ namespace AndroidX.RecyclerView.Widget
             protected ViewHolder(View itemView) { ItemView = itemView; }
             public View ItemView { get; }
             internal int Position;
-            public int AdapterPosition => Position;
-            public int LayoutPosition => Position;
         }
 
         public abstract class LayoutManager : Java.Lang.Object
@@ -92,10 +90,7 @@ namespace AndroidX.Core.App
     public static class NotificationCompat
     {
         public const int PriorityMin = -2;
-        public const int PriorityLow = -1;
-        public const int PriorityDefault = 0;
         public const int PriorityHigh = 1;
-        public const int PriorityMax = 2;
     }
 }
 

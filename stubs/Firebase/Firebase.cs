@@ -89,7 +89,6 @@ namespace Android.Gms.Tasks
         Task(bool successful) { IsSuccessful = successful; }
 
         public bool IsSuccessful { get; }
-        public bool IsComplete => true;
 
         internal static Task Completed(bool successful) => new Task(successful);
 

@@ -31,7 +31,6 @@ namespace Java.Lang
     {
         readonly int value;
         public Integer(int value) { this.value = value; }
-        public int IntValue() => value;
         public override string ToString() => value.ToString();
     }
 
@@ -82,7 +81,6 @@ namespace Java.Util
         readonly Guid value;
         UUID(Guid value) { this.value = value; }
         public static UUID FromString(string name) => new UUID(Guid.Parse(name));
-        public static UUID RandomUUID() => new UUID(Guid.NewGuid());
         public override string ToString() => value.ToString();
         public override bool Equals(object obj) => obj is UUID other && other.value == value;
         public override int GetHashCode() => value.GetHashCode();
@@ -110,22 +108,12 @@ namespace Java.IO
         public string Path { get; }
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
         public string Name => System.IO.Path.GetFileName(Path);
-        public File ParentFile => new File(System.IO.Path.GetDirectoryName(AbsolutePath));
         public bool Exists() => System.IO.File.Exists(Path) || Directory.Exists(Path);
-        public bool IsDirectory => Directory.Exists(Path);
         public long Length() => System.IO.File.Exists(Path) ? new FileInfo(Path).Length : 0;
         public bool Mkdirs() { if (Directory.Exists(Path)) { return false; } Directory.CreateDirectory(Path); return true; }
         public bool Delete() { if (!System.IO.File.Exists(Path)) { return false; } System.IO.File.Delete(Path); return true; }
-        public File[] ListFiles() => Array.ConvertAll(Directory.GetFileSystemEntries(Path), p => new File(p));
         public override string ToString() => Path;
 
-        public static File CreateTempFile(string prefix, string suffix, File directory)
-        {
-            Directory.CreateDirectory(directory.Path);
-            string path = System.IO.Path.Combine(directory.Path, prefix + DateTime.Now.Ticks + suffix);
-            System.IO.File.WriteAllBytes(path, new byte[0]);
-            return new File(path);
-        }
     }
 
     public class IOException : Java.Lang.Exception
