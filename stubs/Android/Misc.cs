@@ -107,7 +107,7 @@ namespace Android.Net
 
         public string Scheme => uri?.Scheme;
         public string Host => uri?.Host;
-        public string Path => uri == null ? text : Stubs.Phone.PathOf(this, System.Uri.UnescapeDataString(uri.AbsolutePath));
+        public string Path => uri == null ? text : System.Uri.UnescapeDataString(uri.AbsolutePath);
 
         public string GetQueryParameter(string key)
         {

@@ -720,9 +720,6 @@ namespace Stubs
             Record("process", "killed");
             Kill();
         }
-
-        // The file behind a Uri: content Uris of the FileProvider lie under the data folder.
-        public static string PathOf(Android.Net.Uri uri, string path) => path;
     }
 
     // The application object and the context behind every activity and service.
