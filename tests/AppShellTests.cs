@@ -199,8 +199,23 @@ namespace SolnoNex.Tests
 
                 Driver.Location(false);
                 App.Until(() => Driver.Screen().Contains("localizationCard"));
+                // Each resume makes the banner again; one tap still does one thing.
+                for (int i = 0; i < 3; i++)
+                {
+                    Driver.Home();
+                    Driver.Resume();
+                    App.Wait("task", t => t == "back in the foreground");
+                    Phone.ClearEvents();
+                }
+                App.Until(() => Driver.Screen().Contains("localizationCard"));
                 Driver.Click("localizationButton");
-                Assert.NotNull(App.Wait("intent", t => t == "android.settings.LOCATION_SOURCE_SETTINGS"));
+                Phone.OnUi(() => { });
+                Assert.Single(Phone.Events(), e => e.Kind == "intent" && e.Text == "android.settings.LOCATION_SOURCE_SETTINGS");
+                Driver.Back();
+                App.Until(() => Driver.Screen().Contains("localizationCard"));
+                Driver.Click("infoButton");
+                Phone.OnUi(() => { });
+                Assert.Single(Phone.Events(), e => e.Kind == "intent" && e.Text.StartsWith("android.intent.action.VIEW https://"));
                 Driver.Location(true);
                 Driver.Back();
                 App.Until(() => !Driver.Screen().Contains("toastWrapper"));

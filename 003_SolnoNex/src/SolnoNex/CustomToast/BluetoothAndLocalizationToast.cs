@@ -71,8 +71,7 @@ namespace SolnoNex.CustomToast
 
         public static void MakeToast()
         {
-            // The old holder is dropped; its handlers stay on the buttons until the new holder
-            // removes only its own.
+            // The old holder is dropped; the new one binds the views and their buttons again.
             CustomDialog = null;
             CustomDialog = new CustomDialogViewHolder(Activity);
         }
@@ -141,8 +140,8 @@ namespace SolnoNex.CustomToast
 
                 InfoButton = activity.FindViewById<Android.Widget.Button>(Resource.Id.infoButton);
 
-                // Removing its own handler first only stops this instance from adding it twice;
-                // handlers of older holders stay.
+                // The handlers are static, so removing first leaves one handler a button however
+                // many holders were made.
                 BluetoothButton.Click -= OnBluetoothButtonClicked;
                 BluetoothButton.Click += OnBluetoothButtonClicked;
 
@@ -254,17 +253,17 @@ namespace SolnoNex.CustomToast
                 });
             }
 
-            void OnBluetoothButtonClicked(object sender, EventArgs e)
+            static void OnBluetoothButtonClicked(object sender, EventArgs e)
             {
                 BrivoMex.Lib.BluetoothLEManager.EnableBluetooth();
             }
 
-            void OnLocalizationButtonClicked(object sender, EventArgs e)
+            static void OnLocalizationButtonClicked(object sender, EventArgs e)
             {
                 BrivoMex.Lib.BluetoothLEManager.TakeUserToLocalizationSettings();
             }
 
-            void OnInfoButtonClicked(object sender, EventArgs e)
+            static void OnInfoButtonClicked(object sender, EventArgs e)
             {
                 Android.Content.Intent OpenBrowser = new Android.Content.Intent(Android.Content.Intent.ActionView);
                 OpenBrowser.SetData(Android.Net.Uri.Parse("https://source.android.com/devices/bluetooth/ble"));
