@@ -63,7 +63,7 @@ namespace SolnoNex
             public const int flashImageButton = 2131361836;
             public const int frontOrBackCameraImageButton = 2131361837;
             public const int image = 2131361793;
-            public const int imageSingle = 2131361794;
+            public const int imageSingle = 2131361795;
             public const int infoButton = 2131361804;
             public const int localizationButton = 2131361803;
             public const int localizationCard = 2131361802;
@@ -103,7 +103,7 @@ namespace SolnoNex
             public const int stickersButton = 2131361845;
             public const int stickersRelativeLayout = 2131361846;
             public const int storage_permission_section = 2131361813;
-            public const int textImage = 2131361795;
+            public const int textImage = 2131361794;
             public const int thirdDot = 2131361826;
             public const int toastWrapper = 2131361799;
             public const int toast_text = 2131361871;

@@ -37,7 +37,7 @@ namespace SolnoNex.Tests
         // The camera's colour (its stripes and JPEG's error allowed), not another's.
         static bool Near(int pixel, Color colour) => Math.Abs((pixel >> 16 & 255) - colour.R) + Math.Abs((pixel >> 8 & 255) - colour.G) + Math.Abs((pixel & 255) - colour.B) < 90;
 
-        static bool Shown(string id) => Phone.OnUi(() => Driver.FindView(id).Visibility == ViewStates.Visible);
+        static bool Shown(string id) => Driver.Screen().Contains(" " + id + " ");
 
         static Bitmap Photo() => ((BitmapDrawable)((ImageView)Driver.FindView("photoImageView")).Drawable).Bitmap;
 
@@ -237,15 +237,17 @@ namespace SolnoNex.Tests
                 Driver.Click("cropButton");
                 Assert.Equal(7, ((ViewGroup)Driver.FindView("cropRecyclerView")).ChildCount);
                 crop = ((UCropView)Driver.FindView("cropView")).GetmGestureCropImageView();
-                Driver.Item("cropRecyclerView", 4);
+                Assert.True(Driver.Item("cropRecyclerView", 4));
                 App.Until(() => Math.Abs(crop.TargetAspectRatio - 4f / 3) < 0.001);
-                Driver.Item("cropRecyclerView", 2);
+                Assert.True(Driver.Item("cropRecyclerView", 2));
                 App.Until(() => crop.TargetAspectRatio == 1);
                 Accept();
                 Assert.Equal((1080, 1080), Size(Written(file)));
                 Assert.Equal((1080, 1080), Size(Photo()));
 
+                // Back from the crop tab the tilt bar is there; after a turn undone the first tilt counts.
                 Edit();
+                Clicks("cropButton", "rotateButton", "rotateRightButton", "undoButton");
                 Driver.Seek("rotateSeekBar", 60);
                 Assert.Equal(9f, TransformImageView.CurrentAngle, 3);
                 Accept();

@@ -45,12 +45,26 @@ namespace Stubs
             }
         }
 
-        // A view by its id's name, else by its tag.
-        public static View FindView(string idName)
+        // A shown view by its id's name, else by its tag: a user touches only what is on the screen.
+        public static View FindView(string idName) => OnScreen(idName) ?? throw new InvalidOperationException("no view " + idName + " on the screen");
+
+        static View OnScreen(string idName)
         {
             int id = Resources.IdOf("id", idName);
-            View view = Phone.OnUi(() => id != 0 ? Phone.Foreground?.FindViewById(id) : Find<View>(Phone.Foreground?.ContentView, v => v.Tag?.ToString() == idName));
-            return view ?? throw new InvalidOperationException("no view " + idName + " on the screen");
+            return Phone.OnUi(() => Find<View>(Phone.Foreground?.ContentView, v => (id != 0 ? v.Id == id : v.Tag?.ToString() == idName) && Shown(v)));
+        }
+
+        // A view is shown when it and all its parents are visible.
+        static bool Shown(View view)
+        {
+            for (View v = view; v != null; v = v.Parent as View)
+            {
+                if (v.Visibility != ViewStates.Visible)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         // Each of the user's actions comes after a frame is drawn (Phone.Frame).
@@ -80,7 +94,7 @@ namespace Stubs
                     return position < grid.Adapter.Count && grid.PerformItemClick(grid.Adapter.GetView(position, null, grid), position, grid.Adapter.GetItemId(position));
                 }
                 View item = ((ViewGroup)view).GetChildAt(position);
-                return item != null && Press(item);
+                return item != null && item.Visibility == ViewStates.Visible && Press(item);
             });
         }
 
@@ -114,14 +128,16 @@ namespace Stubs
 
         // Drags a view with one finger from its middle onto the middle of another, as a drag's
         // touch events come, each after a frame: down, a first move, the move onto the target
-        // (placed once the first move has shown it), a rest there, up.
+        // (placed once the first move has shown it), a rest there, up. The target is where the
+        // user saw it before the drag, else once the first move has shown it (the trash).
         public static void Drag(string idName, string targetIdName)
         {
             View view = FindView(idName);
-            View target = FindView(targetIdName);
+            View target = OnScreen(targetIdName);
             float[] start = Act(() => Middle(view));
             Touch(view, MotionEventActions.Down, start);
             Touch(view, MotionEventActions.Move, start);
+            target = target ?? FindView(targetIdName);
             float[] end = Act(() => Middle(target));
             Touch(view, MotionEventActions.Move, end);
             Touch(view, MotionEventActions.Move, end);
@@ -172,25 +188,35 @@ namespace Stubs
 
         public static void Location(bool on) => Radio.SetLocationEnabled(on);
 
-        // The soother in range (the Host puts one there at start); a new one takes the old one's
-        // place on the radio.
+        // The latest soother in range (the Host puts one there at start); a new one takes its
+        // place on the radio, with its address and name.
         public static Soother Device { get; private set; }
 
         public static Soother NewDevice(bool nordic = false)
         {
-            if (Device != null)
+            Soother old = Device;
+            if (old != null)
             {
-                Radio.Remove(Device);
+                Radio.Remove(old);
             }
-            Device = new Soother("C0:FF:EE:00:00:01", "RN_SZM_01", nordic);
+            Device = new Soother(old?.Address ?? "C0:FF:EE:00:00:01", old?.Name ?? "RN_SZM_01", nordic);
             Radio.Add(Device);
             return Device;
         }
 
-        // What the user does to the soother: off, on, pair on, pair off, cry, noise on, noise off
-        // (its own button); stuck (its radio
+        // One more soother in range beside the others, with the next address and name.
+        static Soother AnotherDevice()
+        {
+            int number = Convert.ToInt32(Device.Address.Substring(Device.Address.Length - 2), 16) + 1;
+            Device = new Soother("C0:FF:EE:00:00:" + number.ToString("X2"), "RN_SZM_" + number.ToString("D2"), false);
+            Radio.Add(Device);
+            return Device;
+        }
+
+        // What the user does to the latest soother: off, on, pair on, pair off, cry, noise on,
+        // noise off (its own button); stuck (its radio
         // hangs: it advertises but answers no connection until switched off); nordic (a Nordic
-        // one instead). Gives what to print.
+        // one instead); new (one more in range, which the later actions act on). Gives what to print.
         public static string DeviceAction(string action)
         {
             switch (action)
@@ -215,6 +241,8 @@ namespace Stubs
                     return null;
                 case "nordic":
                     return "device: " + NewDevice(true);
+                case "new":
+                    return "device: " + AnotherDevice();
                 default:
                     return "unknown device action: " + action;
             }

@@ -33,6 +33,8 @@ namespace Stubs
         static readonly Dictionary<Type, Service> services = new Dictionary<Type, Service>();
         static readonly List<(BroadcastReceiver receiver, IntentFilter filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
         static readonly Dictionary<int, Notification> notifications = new Dictionary<int, Notification>();
+        // The notification id each foreground service put up.
+        static readonly Dictionary<Service, int> foreground = new Dictionary<Service, int>();
         static readonly HashSet<string> denied = new HashSet<string>();
         static readonly List<Dialog> dialogs = new List<Dialog>();
         static int startId;
@@ -132,6 +134,7 @@ namespace Stubs
                 services.Clear();
                 receivers.Clear();
                 notifications.Clear();
+                foreground.Clear();
                 denied.Clear();
                 dialogs.Clear();
             }
@@ -597,9 +600,29 @@ namespace Stubs
             Record("service", service.GetType().Name + " destroyed");
         }
 
-        public static void StartForeground(Service service, int id, Notification notification) => Notify(id, notification);
+        public static void StartForeground(Service service, int id, Notification notification)
+        {
+            lock (sync)
+            {
+                foreground[service] = id;
+            }
+            Notify(id, notification);
+        }
 
-        public static void StopForeground(Service service, bool removeNotification) { }
+        // With removeNotification the notification the service put up with StartForeground goes.
+        public static void StopForeground(Service service, bool removeNotification)
+        {
+            int id;
+            bool wasForeground;
+            lock (sync)
+            {
+                wasForeground = foreground.Remove(service, out id);
+            }
+            if (wasForeground && removeNotification)
+            {
+                CancelNotification(id);
+            }
+        }
 
         public static void Notify(int id, Notification notification)
         {

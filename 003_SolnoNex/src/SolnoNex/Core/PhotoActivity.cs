@@ -1019,7 +1019,7 @@ namespace SolnoNex.Core
             float aktualnyKat = TransformImageView.CurrentAngle;
             degree = degrees;
             currentRotate = degrees;
-            autoSeekBarProgresChange = true;
+            autoSeekBarProgresChange = rotateSeekBar.Progress != seekBarProgress;
             rotateSeekBar.Progress = seekBarProgress;
         }
 
@@ -1212,6 +1212,7 @@ namespace SolnoNex.Core
             reflectionTextView.SetTextColor(Resources.GetColor(Resource.Color.MyBlack));
             cropRecyclerView.Visibility = ViewStates.Invisible;
             rotateLinarLayout.Visibility = ViewStates.Visible;
+            seekBarRelativeLayout.Visibility = ViewStates.Visible;
             reflectionLinearLayout.Visibility = ViewStates.Invisible;
         }
 
@@ -2146,9 +2147,9 @@ namespace SolnoNex.Core
                 lastRotate = (int)newDegree;
                 currentRotate = (int)Com.Pellavex.Ucrop.View.TransformImageView.CurrentAngle;
             }
-            // A progress change set from code (undo) raises the flag once. That single callback
-            // skips the rotate so the image is not turned a second time, and then the flag is
-            // cleared.
+            // A progress change set from code (undo) raises the flag once, only when the progress
+            // really changes. That single callback skips the rotate so the image is not turned a
+            // second time, and then the flag is cleared.
             if (autoSeekBarProgresChange)
                 autoSeekBarProgresChange = false;
         }
