@@ -127,9 +127,9 @@ namespace Stubs
         }
 
         // Drags a view with one finger from its middle onto the middle of another, as a drag's
-        // touch events come, each after a frame: down, a first move, the move onto the target
-        // (placed once the first move has shown it), a rest there, up. The target is where the
-        // user saw it before the drag, else once the first move has shown it (the trash).
+        // touch events come, each after a frame: down, a first move, the move onto the target, a
+        // rest there, up. The target is where the user saw it before the drag, else where the
+        // first move has shown it (the trash).
         public static void Drag(string idName, string targetIdName)
         {
             View view = FindView(idName);
