@@ -289,9 +289,10 @@ namespace SolnoNex.Tests
                 Assert.True(Near(same.GetPixel(1070, 600), Color.White));
                 Assert.True(Near(same.GetPixel(10, 600), Back));
 
-                // Mirrored upside down (the left button), then left to right, undone to the first.
+                // Mirrored upside down (the left button), undone and redone, then left to right,
+                // undone to the first.
                 Edit();
-                Clicks("reflectionButton", "reflectionLeftButton", "reflectionRightButton", "undoButton");
+                Clicks("reflectionButton", "reflectionLeftButton", "undoButton", "undoButton", "reflectionRightButton", "undoButton");
                 Accept();
                 Bitmap mirrored = Written(file);
                 Assert.True(Near(mirrored.GetPixel(1070, 10), Color.White));

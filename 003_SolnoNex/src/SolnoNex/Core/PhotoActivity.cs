@@ -1150,6 +1150,7 @@ namespace SolnoNex.Core
             acceptButton.Visibility = ViewStates.Invisible;
             undoButton.Visibility = ViewStates.Invisible;
             photoEditManager = new PhotoEditManager(this, MovesCollectionChanged);
+            currentFlip = PhotoEditMove.Flip.None;
             backButton.Visibility = ViewStates.Gone;
             editRelativeLayout.Visibility = ViewStates.Visible;
             shareImageButton.Visibility = ViewStates.Invisible;
@@ -2014,6 +2015,7 @@ namespace SolnoNex.Core
             {
                 flp = Flip.Vertically;
             }
+            currentFlip = flip;
             cropView.CropImageView.SetImageFlip(flp);
             initialEvent = true;
             cropView.CropImageView.SetImageUri(currentImageUri, currentImageUri);
