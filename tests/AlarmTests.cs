@@ -39,6 +39,11 @@ namespace SolnoNex.Tests
                 Assert.NotNull(App.Wait("sound", t => t == "play waves.mp3"));
                 Assert.NotNull(App.Wait("vibrate", t => t.EndsWith("repeat 6")));
                 Assert.Contains("\"resultOpenMode\":\"alarm-cry\"", Driver.Js("Host", "PerformCmdState", "{\"cmd\":\"requestOpenMode\"}"));
+                // Away and back within its first second: the melody plays on, no second one starts.
+                Driver.Home();
+                Driver.Resume();
+                System.Threading.Thread.Sleep(500);
+                Assert.Single(Phone.Events(), e => e.Kind == "sound" && e.Text == "play waves.mp3");
 
                 Driver.Js("Host", "OpenMainActivity");
                 Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity destroyed"));
@@ -113,6 +118,10 @@ namespace SolnoNex.Tests
             Soother device = Driver.NewDevice();
             using (Monitoring(device, "{\"alarmOnOffConf\":true,\"szumOnOffConf\":true}"))
             {
+                // A cry alarm is open when contact is lost: the no-contact alarm takes its place.
+                Driver.DeviceAction("cry");
+                Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity created"));
+                Phone.ClearEvents();
                 Driver.Home();
                 Driver.DeviceAction("off");
                 DateTime off = DateTime.Now;
@@ -121,6 +130,7 @@ namespace SolnoNex.Tests
                 Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity created"));
                 Assert.Contains("\"resultOpenMode\":\"alarm-nocomm\"", Driver.Js("Host", "PerformCmdState", "{\"cmd\":\"requestOpenMode\"}"));
 
+                Phone.ClearEvents();
                 Driver.DeviceAction("on");
                 Assert.NotNull(App.Wait("activity", t => t == "AlarmViewActivity destroyed", 30));
                 DeviceTests.LetGo();

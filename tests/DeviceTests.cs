@@ -195,6 +195,28 @@ namespace SolnoNex.Tests
             }
         }
 
+        // A scan begun again runs for its own time, not to the end of the first one; with
+        // Bluetooth off, stopping the phone's advertising does nothing.
+        [Fact]
+        public void AScanBegunAgainRunsItsOwnTimeAndAdvertisingStopsQuietlyWithBluetoothOff()
+        {
+            using (new App())
+            {
+                BluetoothLEManager manager = new BluetoothLEManager();
+                manager.Init();
+                manager.BeginScanningForDevices(2000, true, true, true);
+                Thread.Sleep(1000);
+                manager.BeginScanningForDevices(3000, true, true, true);
+                Thread.Sleep(1800);
+                Assert.True(manager.IsScanning);
+                manager.StopScanningForDevices();
+
+                Driver.Bluetooth(false);
+                new BluetoothLEManager().StopAdvertise();
+                manager.Destroy();
+            }
+        }
+
         [Fact]
         public void ADeviceThatNeverAnswersBringsTheReinitToastAfterAMinuteAndItsButtonSwitchesBluetoothOff()
         {
@@ -208,6 +230,11 @@ namespace SolnoNex.Tests
                 Driver.Click("reinit_ble_toast_button");
                 Assert.False(BluetoothAdapter.DefaultAdapter.IsEnabled);
                 App.Until(() => Driver.Screen().Contains("bluetoothCard"));
+
+                // Off the device screen the banners are off, and the toast asked for again stays hidden.
+                App.Cmd("openSwitchView");
+                SolnoNex.CustomToast.BluetoothAndLocalizationToast.MakeRestartToast();
+                Assert.DoesNotContain("reinit_ble_toast ", Driver.Screen());
             }
         }
     }

@@ -53,6 +53,21 @@ namespace SolnoNex.Tests
                 Driver.PhoneAction("off");
             }
         }
+
+        [Fact]
+        public void TheDisconnectedByOtherPhoneDialogGivesWayToTheNextDialog()
+        {
+            using (new App())
+            {
+                App.Cmd("openDeviceControl");
+                SolnoNex.Dialog.LanteVexUserDialog dialogs = new SolnoNex.Dialog.LanteVexUserDialog(null);
+                dialogs.ShowDisconnectedByOtherPhoneDialog();
+                App.Until(() => Shows("disconnected_by_other_phone_dialog"));
+                dialogs.ShowShouldDisconnectFromOtherPhone();
+                App.Until(() => Shows("dialog_ShouldDisconnect"));
+                Assert.False(Shows("disconnected_by_other_phone_dialog"));
+            }
+        }
     }
 
     // ScanBleManager's decisions on the phone records it hears (job 20).
@@ -132,6 +147,18 @@ namespace SolnoNex.Tests
             own.UUID = "0badcafe";
             manager.CheckDataFromServicesUUID(own.PrepareServiceUUIDFromManucatrurerInfo());
             Assert.Equal(new[] { "Visible", "Visible", "ShouldDisconnect" }, fake.Calls);
+        }
+
+        [Fact]
+        public void AJsonRecordOfTheBoundMacConnectedInTheBackgroundDisconnects()
+        {
+            Fake fake = new Fake();
+            ScanBleManager manager = Manager(fake);
+            byte[] record = Encoding.ASCII.GetBytes("{\"Mac\":\"" + Mac + "\",\"Connection\":true,\"IsBackground\":true}");
+            manager.ReadScanData("C0:FF:EE:00:00:02", record);
+            Assert.Empty(fake.Calls);
+            manager.ReadScanData(Mac, record);
+            Assert.Equal(new[] { "Disconnect" }, fake.Calls);
         }
 
         [Fact]

@@ -253,6 +253,14 @@ namespace SolnoNex.Tests
                 Accept();
                 // The whole picture, tilted by 9 degrees: 1080 * (cos 9 + sin 9) square.
                 Assert.InRange(Written(file).Width, 1230, 1242);
+
+                // A new edit tilts from level, and step by step the tilt keeps to the bar.
+                Edit();
+                Driver.Seek("rotateSeekBar", 60);
+                Assert.Equal(9f, TransformImageView.CurrentAngle, 3);
+                Driver.Seek("rotateSeekBar", 61);
+                Driver.Seek("rotateSeekBar", 62);
+                Assert.Equal(10.8f, TransformImageView.CurrentAngle, 3);
             }
         }
 

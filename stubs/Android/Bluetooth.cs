@@ -39,13 +39,6 @@ namespace Android.Bluetooth
         LowPower = 2,
     }
 
-    [Flags]
-    public enum GattDescriptorPermission
-    {
-        Read = 1,
-        Write = 16,
-    }
-
     public enum State
     {
         Off = 10,
@@ -138,7 +131,6 @@ namespace Android.Bluetooth
 
     public class BluetoothGattCharacteristic : Java.Lang.Object
     {
-        readonly List<BluetoothGattDescriptor> descriptors = new List<BluetoothGattDescriptor>();
         byte[] value;
 
         public BluetoothGattCharacteristic(UUID uuid) { Uuid = uuid; }
@@ -147,7 +139,8 @@ namespace Android.Bluetooth
         public BluetoothGattService Service { get; internal set; }
         public byte[] GetValue() { lock (this) { return value; } }
         public bool SetValue(byte[] value) { lock (this) { this.value = value; } return true; }
-        public bool AddDescriptor(BluetoothGattDescriptor descriptor) { descriptors.Add(descriptor); return true; }
+        // The soother's characteristics have no descriptors: it sends no notifications.
+        public BluetoothGattDescriptor GetDescriptor(UUID uuid) => null;
     }
 
     public class BluetoothGattDescriptor : Java.Lang.Object
@@ -155,9 +148,6 @@ namespace Android.Bluetooth
         public static readonly byte[] EnableNotificationValue = { 0x01, 0x00 };
         public static readonly byte[] DisableNotificationValue = { 0x00, 0x00 };
 
-        public BluetoothGattDescriptor(UUID uuid, GattDescriptorPermission permissions) { Uuid = uuid; }
-
-        public UUID Uuid { get; }
         public byte[] Value { get; private set; }
         public bool SetValue(byte[] value) { Value = value; return true; }
     }

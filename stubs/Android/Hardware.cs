@@ -81,6 +81,7 @@ namespace Android.Hardware
             public IList<string> SupportedSceneModes => new List<string> { SceneModeAuto };
             public IList<string> SupportedWhiteBalance => new List<string> { WhiteBalanceAuto };
             public IList<Size> SupportedPictureSizes => new List<Size> { new Size(null, 1920, 1080), new Size(null, 1280, 720) };
+            public IList<Size> SupportedPreviewSizes => SupportedPictureSizes;
             public string FocusMode { get; set; }
             public string SceneMode { get; set; }
             public string WhiteBalance { get; set; }

@@ -201,6 +201,9 @@ namespace Android.Media
 
         public Image AcquireLatestImage() => latest;
 
+        // A closed reader takes no more frames.
+        public void Close() => listener = null;
+
         // The camera puts a frame here.
         internal void Deliver(Image image)
         {

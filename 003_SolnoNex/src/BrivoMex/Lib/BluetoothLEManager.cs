@@ -268,6 +268,8 @@ namespace BrivoMex.Lib
                 _discoveredDevicesResults.Clear();
             }
 
+            // The timer of a scan begun earlier is cancelled, so its end cannot stop this scan.
+            _tokenSource?.Cancel();
             _tokenSource = new System.Threading.CancellationTokenSource();
             var ct = _tokenSource.Token;
 
@@ -1366,10 +1368,9 @@ namespace BrivoMex.Lib
                 g.SetCharacteristicNotification(character, st);
                 
                 
-                // A new descriptor object is created and attached instead of taking the one from
-                // the characteristic. Returning true only means the write was queued, not that the
-                // device accepted it.
-                BluetoothGattDescriptor descriptor = new BluetoothGattDescriptor(UUID.FromString(descriptorUUID), GattDescriptorPermission.Read | GattDescriptorPermission.Write);
+                // The characteristic's own descriptor, as the device reported it, is written.
+                // Returning true only means the write was queued, not that the device accepted it.
+                BluetoothGattDescriptor descriptor = character.GetDescriptor(UUID.FromString(descriptorUUID));
                 if (st)
                 {
                     List<byte> values = new List<byte>();
@@ -1382,7 +1383,6 @@ namespace BrivoMex.Lib
                     descriptor.SetValue(values.ToArray());
                 }
                 
-                character.AddDescriptor(descriptor);
                 g.WriteDescriptor(descriptor);
                 return true;
             }catch(Exception)
@@ -1599,10 +1599,9 @@ namespace BrivoMex.Lib
                             bstate = _writeLockBluetoothGattCharacteristic[character];
                         }
                     }
-                    // Both flags are cleared after the write, so the read phase below waits for a
-                    // later notification or read callback on the same characteristic. No read
-                    // request is sent, so the value has to come from a notification.
-                    _readLockBluetoothGattCharacteristic.Remove(character);
+                    // Only the write flag is cleared after the write: a notification that came
+                    // with the write confirmation keeps its read flag for the read phase below.
+                    // No read request is sent, so the value has to come from a notification.
                     _writeLockBluetoothGattCharacteristic.Remove(character);
 
 
@@ -1710,7 +1709,8 @@ namespace BrivoMex.Lib
                 _advertiseCallback = new EvnovexAdvertiseCallback(this, false);
             }
             IsAdvertising = false;
-            _advertiser.StopAdvertising(_advertiseCallback);
+            // The advertiser is null while Bluetooth is off or when the phone cannot advertise.
+            _advertiser?.StopAdvertising(_advertiseCallback);
         }
 
         public void UpdateAdvertiseData(ManufacturerInfo info)

@@ -109,8 +109,8 @@ namespace SolnoNex.Adapter
                 }
                 if (!IsStickersAdapter)
                 {
-                    // Adds a new click handler on every bind, so a recycled view keeps the
-                    // handlers of earlier positions as well.
+                    // Each bind replaces the holder's click handler, so a recycled view answers
+                    // for its new position only.
                     OnButtonClicked(myViewHolder.MainView, position, myViewHolder);
                 }
                 else
@@ -122,7 +122,8 @@ namespace SolnoNex.Adapter
 
         public void OnButtonClicked(View clickableView, int position, MyRecyclerViewHolder myViewHolder)
         {
-            clickableView.Click += (b, c) =>
+            clickableView.Click -= myViewHolder.ClickHandler;
+            myViewHolder.ClickHandler = (b, c) =>
             {
                 if (horizontalRecyclerAdapterInteractionInterface != null)
                 {
@@ -158,6 +159,7 @@ namespace SolnoNex.Adapter
                     });
                 }
             };
+            clickableView.Click += myViewHolder.ClickHandler;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)

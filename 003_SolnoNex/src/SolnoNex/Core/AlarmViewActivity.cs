@@ -141,6 +141,9 @@ namespace SolnoNex.Core
                     if (_current != null)
                     {
                         _current.Finish();
+                        // The closed screen no longer counts as current, so neither its late
+                        // OnDestroy nor the next screen's OnActivityInit clears the next alarm.
+                        _current = null;
                     }
                 } catch (Exception)
                 {
@@ -283,11 +286,15 @@ namespace SolnoNex.Core
 
         public void OnActivityDestroy()
         {
-            // Cancels the alarm notification when the screen goes away by any route, including
-            // when the system finishes it.
-            NotificationHelper.CancelNotification(Application.Context, notificationLastID);
+            // Cancels the alarm notification when the current screen goes away by any route,
+            // including when the system finishes it. A screen already closed for a newer alarm
+            // leaves that alarm's notification and flag alone.
+            if (_current == this)
+            {
+                NotificationHelper.CancelNotification(Application.Context, notificationLastID);
 
-            _activityActive = false;
+                _activityActive = false;
+            }
 
             SendMessageToGUIWebviewJavascript("HostDataMessageQEx", "onDestroy", null, false);
 
@@ -301,7 +308,10 @@ namespace SolnoNex.Core
             {
             }
 
-            _current = null;
+            if (_current == this)
+            {
+                _current = null;
+            }
         }
 
         public bool OnActivityBackButtonHandled()
@@ -327,9 +337,9 @@ namespace SolnoNex.Core
 
             if (_confCurent.alarmMelodiaTypeConf != null)
             {
-                // With no ringtone playing, the new player's instance replaces the static
-                // mediaPlayer.
-                if (ringTone == null || mediaPlayer == null)
+                // A new player or ringtone starts only when neither is playing yet, so a resume
+                // after a pause that did not stop the sound keeps the one already playing.
+                if (ringTone == null && mediaPlayer == null)
                 {
                     // Any value other than "default" is a file name under the sounds asset folder.
                     if (_confCurent.alarmMelodiaTypeConf != "default")
@@ -533,6 +543,8 @@ namespace SolnoNex.Core
             _activityActive = false;
 
             Finish();
+            // As in CloseSelfByAnyContextClearAlarm, the finished screen is no longer current.
+            _current = null;
 
             if (MainViewActivity.Current == null)
             {

@@ -288,6 +288,12 @@ namespace SolnoNex.Core
 
 			bluetoothLEManager = null;
 
+			// A pending no-comm timer would otherwise raise the event cleared below.
+			if (noCommTask != null)
+			{
+				noCommTask.Cancel();
+			}
+
 			EventDeviceCommDo = null;
 			ContinueFlashing = false;
 			SensitivenessChanged = false;
@@ -2697,7 +2703,7 @@ namespace SolnoNex.Core
 													EventDeviceCommDo(this, new DeviceCommEventArgs("onDeviceScanProccess", "complete/" + d.Address));
 												}
 
-												if (dataManufacturer.Length >= 10)
+												if (dataManufacturer.Length >= 13)
 												{
 													string ver = dataManufacturer[9] + "." + dataManufacturer[10] + "." + dataManufacturer[11] + "." + dataManufacturer[12];
 													dc.version = ver;
@@ -2731,7 +2737,7 @@ namespace SolnoNex.Core
 														EventDeviceCommDo(this, new DeviceCommEventArgs("onDeviceScanProccess", "complete/" + d.Address));
 													}
 
-													if (bytes.Length >= 12)
+													if (bytes.Length >= 15)
 													{
 														string ver = bytes[11] + "." + bytes[12] + "." + bytes[13] + "." + bytes[14];
 														dc.version = ver;
@@ -2791,7 +2797,7 @@ namespace SolnoNex.Core
 											Byte ba0 = dataManufacturer[0];
 											dc.pairMode = (ba0 & 1) > 0;
 
-											if (dataManufacturer.Length >= 10)
+											if (dataManufacturer.Length >= 13)
 											{
 												string ver = dataManufacturer[9] + "." + dataManufacturer[10] + "." + dataManufacturer[11] + "." + dataManufacturer[12];
 												dc.version = ver;
@@ -2819,7 +2825,7 @@ namespace SolnoNex.Core
 											{
 												Byte ba0 = bytes[2];
 												dc.pairMode = (ba0 & 1) > 0;
-												if (bytes.Length >= 12)
+												if (bytes.Length >= 15)
 												{
 													string ver = bytes[11] + "." + bytes[12] + "." + bytes[13] + "." + bytes[14];
 													dc.version = ver;
@@ -2880,8 +2886,8 @@ namespace SolnoNex.Core
 		}
 
 		/// <summary>
-		/// Returns the data of the first advertisement structure only, and only when more
-		/// structures follow. Otherwise it returns null.
+		/// Returns the data of the first advertisement structure only, less its 2-byte manufacturer
+		/// id, and only when more structures follow. Otherwise it returns null.
 		/// </summary>
 		private byte[] PrepareOldScanRecord(BrivoMex.Lib.BluetoothLEManager.ScanRecordsObject sc)
 		{
@@ -2896,11 +2902,13 @@ namespace SolnoNex.Core
 				Buffer.BlockCopy(sc.scanRecordOld, i + 1 + 1, bytes, 0, length - 1);
 				i += length + 1;
 
-				if (i < sc.scanRecordOld.Length)
+				// A first structure shorter than the 2-byte manufacturer id, such as the flags,
+				// carries no data.
+				if (i < sc.scanRecordOld.Length && bytes.Length >= 2)
 				{
 					byte[] b = new byte[bytes.Length - 2];
 					Buffer.BlockCopy(bytes, 2, b, 0, bytes.Length - 2);
-					return bytes;
+					return b;
 				}
 			}
 			return null;

@@ -114,7 +114,7 @@ namespace SolnoNex.Core
                 photoFile = CreateImageFile();
             }
 
-            FileStream fOut = new FileStream(photoFile.Path, FileMode.OpenOrCreate);
+            FileStream fOut = new FileStream(photoFile.Path, FileMode.Create);
             bmp.Compress(Bitmap.CompressFormat.Jpeg, 100, fOut);
             fOut.Close();
             return photoFile.AbsolutePath;
@@ -131,7 +131,7 @@ namespace SolnoNex.Core
                 }
 
                 // Runs off the UI thread; JPEG compression of a full bitmap is slow.
-                FileStream fOut = new FileStream(photoFile.Path, FileMode.OpenOrCreate);
+                FileStream fOut = new FileStream(photoFile.Path, FileMode.Create);
                 bmp.Compress(Bitmap.CompressFormat.Jpeg, 100, fOut);
                 fOut.Close();
 

@@ -611,6 +611,7 @@ namespace SolnoNex.Core
                 stateSygnalizeChange["changeViewToAlarmOrNianiaView"] = true;
                 // Makes the next controller loop connect and push state and configuration once.
                 deviceCommController.SetForceConnectUpdateStateConfOneLoop(true);
+                WriteState();
             }
         }
 

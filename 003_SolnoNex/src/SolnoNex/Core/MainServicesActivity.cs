@@ -284,6 +284,11 @@ namespace SolnoNex.Core
         //Thread
         public void StartThread()
         {
+            // A second start command while the loop runs starts no second loop.
+            if (threadS != null)
+            {
+                return;
+            }
             threadS = new Thread(new ThreadStart(() =>
             {
                 // The controller's loop call runs again and again until keepLoop is cleared; any

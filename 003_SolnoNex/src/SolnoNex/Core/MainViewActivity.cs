@@ -649,6 +649,12 @@ namespace SolnoNex.Core
 
         private void RegisterReceivers()
         {
+            // A resume run again before a pause (after a permission result) replaces the
+            // receivers instead of leaving the first ones registered.
+            if (BluetoothReceiver != null)
+            {
+                UnregisterReceivers();
+            }
             BluetoothReceiver = new BluetoothBroadcastReceiver();
             Current.RegisterReceiver(BluetoothReceiver, new IntentFilter("android.bluetooth.adapter.action.STATE_CHANGED"));
 
@@ -677,6 +683,7 @@ namespace SolnoNex.Core
             if (BluetoothReceiver != null)
             {
                 UnregisterReceiver(BluetoothReceiver);
+                BluetoothReceiver = null;
             }
 
             if ((int)Build.VERSION.SdkInt > 26)
@@ -731,7 +738,11 @@ namespace SolnoNex.Core
             {
                 Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
             }
-            Current = null;
+            // A newer instance has already made itself current and finished this one.
+            if (Current == this)
+            {
+                Current = null;
+            }
         }
 
         public bool OnActivityBackButtonHandled()
@@ -795,11 +806,13 @@ namespace SolnoNex.Core
             // Pages reach these methods as window.Host, so the name must match the page script.
             webview.AddJavascriptInterface(new MyJSInterface(this), "Host");
 
+#if DEBUG
             if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.Kitkat)
             {
-                // Chrome developer console debugging
+                // Chrome developer console debugging, in debug builds only
                 WebView.SetWebContentsDebuggingEnabled(true);
             }
+#endif
 
             MainCoreControllerEx.Current.RegisterWebViewGUI(webview);
 

@@ -6,6 +6,7 @@ using Android.App;
 using Android.Util;
 using Android.Hardware;
 using System.Collections.Generic;
+using System.Linq;
 using Camera = Android.Hardware.Camera;
 
 namespace SolnoNex.Core
@@ -98,7 +99,8 @@ namespace SolnoNex.Core
                     {
                         parameters.FocusMode = Camera.Parameters.FocusModeAuto;
                     }
-                    if (parameters.SupportedSceneModes.Contains(Camera.Parameters.SceneModeAuto))
+                    // A camera without scene modes gives no list at all.
+                    if (parameters.SupportedSceneModes != null && parameters.SupportedSceneModes.Contains(Camera.Parameters.SceneModeAuto))
                     {
                         parameters.SceneMode = Camera.Parameters.SceneModeAuto;
                     }
@@ -113,13 +115,15 @@ namespace SolnoNex.Core
 
                     var sizes = parameters.SupportedPictureSizes;
                     // The result never depends on the screen ratio checks: 1920x1080 is used when
-                    // the camera lists it, otherwise 1280x720 even if unsupported.
+                    // the camera lists it, else 1280x720, else the camera's first size.
                     optimalSize = ChooseOptimalSize(sizes, (MyActivity as PhotoActivity).Height, (MyActivity as PhotoActivity).Width);
 
                     parameters.SetPictureSize(optimalSize.Width, optimalSize.Height);
                     // Preview and picture share one size so the preview frames the picture
-                    // exactly.
-                    parameters.SetPreviewSize(optimalSize.Width, optimalSize.Height);
+                    // exactly, where the camera offers that size for its preview; else the
+                    // preview keeps its own size.
+                    if (parameters.SupportedPreviewSizes.Any(s => s.Width == optimalSize.Width && s.Height == optimalSize.Height))
+                        parameters.SetPreviewSize(optimalSize.Width, optimalSize.Height);
 
                     MyCamera.SetParameters(parameters);
 
@@ -139,6 +143,7 @@ namespace SolnoNex.Core
             List<Camera.Size> correctSizes = new List<Camera.Size>();
             List<Camera.Size> correctLowSizes = new List<Camera.Size>();
             bool has1920 = false;
+            bool has1280 = false;
 
             // This ratio uses the view's own Height and Width, not the parameters; the two lists
             // built below are not used in the result.
@@ -162,6 +167,10 @@ namespace SolnoNex.Core
                 {
                     has1920 = true;
                 }
+                if (s.Width == PICTURE_LOW_HEIGHT && s.Height == PICTURE_LOW_WIDTH)
+                {
+                    has1280 = true;
+                }
             }
 
             if (has1920)
@@ -169,7 +178,12 @@ namespace SolnoNex.Core
                 return new Camera.Size(MyCamera, PICTURE_HEIGHT, PICTURE_WIDTH);
             }
 
-            return new Camera.Size(MyCamera, PICTURE_LOW_HEIGHT, PICTURE_LOW_WIDTH);
+            if (has1280)
+            {
+                return new Camera.Size(MyCamera, PICTURE_LOW_HEIGHT, PICTURE_LOW_WIDTH);
+            }
+
+            return sizes[0];
         }
 
         public void SurfaceCreated(ISurfaceHolder holder)

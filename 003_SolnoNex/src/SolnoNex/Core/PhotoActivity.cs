@@ -169,7 +169,7 @@ namespace SolnoNex.Core
 
         private float leftAndRightSummary;
 
-        private int lastRotate;
+        private float lastRotate;
         private int screenHeight;
         private int screenWidth;
 
@@ -494,14 +494,15 @@ namespace SolnoNex.Core
             {
                 this.photoActivity = photoActivity;
             }
+            // The camera passed in is closed: it may fail before OnOpened has set MyCameraDevice.
             public override void OnDisconnected(CameraDevice camera)
             {
-                photoActivity.MyCameraDevice.Close();
+                camera.Close();
             }
 
             public override void OnError(CameraDevice camera, [GeneratedEnum] CameraError error)
             {
-                photoActivity.MyCameraDevice.Close();
+                camera.Close();
                 photoActivity.MyCameraDevice = null;
             }
 
@@ -607,6 +608,8 @@ namespace SolnoNex.Core
                     if (characteristics != null)
                         ((StreamConfigurationMap)characteristics.Get(CameraCharacteristics.ScalerStreamConfigurationMap)).GetOutputSizes((int)ImageFormatType.Jpeg);
                     // The reader holds at most one image. OnImageAvailable takes the latest one.
+                    // The reader of an earlier capture is closed first.
+                    reader?.Close();
                     reader = ImageReader.NewInstance(previewSize.Width, previewSize.Height, ImageFormatType.Yuv420888, 1);
                     List<Android.Views.Surface> outputSurfaces = new List<Android.Views.Surface>(2);
                     outputSurfaces.Add(reader.Surface);
@@ -623,6 +626,9 @@ namespace SolnoNex.Core
                 catch (Exception e)
                 {
                     Console.WriteLine("take picture exception: " + e.StackTrace);
+                    // No picture comes: the wait dialog goes and the capture bar is back.
+                    HideProgressBar();
+                    bottomImageViewBar.Visibility = ViewStates.Visible;
                 }
             }
             else
@@ -2001,6 +2007,7 @@ namespace SolnoNex.Core
             ResetRatioList();
             currentRotate = degrees;
             degree = degrees;
+            autoSeekBarProgresChange = rotateSeekBar.Progress != seekBarProgress;
             rotateSeekBar.Progress = seekBarProgress;
         }
 
@@ -2027,7 +2034,7 @@ namespace SolnoNex.Core
             {
                 foreach (View item in itemsList)
                 {
-                    Rect itemBounds = new Rect();
+                    Rect itemBounds = new Rect(item.Left, item.Top, item.Right, item.Bottom);
                     if (bmpBounds.Contains(itemBounds))
                     {
                         return true;
@@ -2135,20 +2142,20 @@ namespace SolnoNex.Core
 
         public void OnProgressChanged(SeekBar seekBar, int progress, bool fromUser)
         {
+            // Maps seek bar progress to an absolute tilt of -45 to +45 degrees, assuming a max
+            // of 100. Progress 50 gives 0, 0 gives -45 and 100 gives 45. Only the change since
+            // the last call is applied, so lastRotate must hold the previous value: 50 to 60
+            // gives newDegree 9, delta 0 - 9 = -9, and PostRotate(9).
+            float newDegree = -(45f - (0.9f * progress));
             if (cropViewInitalized && !autoSeekBarProgresChange)
             {
-                // Maps seek bar progress to an absolute tilt of -45 to +45 degrees, assuming a max
-                // of 100. Progress 50 gives 0, 0 gives -45 and 100 gives 45. Only the change since
-                // the last call is applied, so lastRotate must hold the previous value: 50 to 60
-                // gives newDegree 9, delta 0 - 9 = -9, and PostRotate(9).
-                float newDegree = -(45f - (0.9f * progress));
                 float delta = lastRotate - newDegree;
                 cropView.CropImageView.PostRotate(-delta);
-                // Stored truncated to int, so fractional steps (0.9 per progress unit) are dropped
-                // from the next delta.
-                lastRotate = (int)newDegree;
                 currentRotate = (int)Com.Pellavex.Ucrop.View.TransformImageView.CurrentAngle;
             }
+            // Kept for every progress change, also those set from code (a new edit, undo, redo),
+            // so the next drag turns by its own change only.
+            lastRotate = newDegree;
             // A progress change set from code (undo) raises the flag once, only when the progress
             // really changes. That single callback skips the rotate so the image is not turned a
             // second time, and then the flag is cleared.

@@ -65,13 +65,13 @@ namespace SolnoNex.CustomToast
                 {
                     try
                     {
-                        // Init runs only while Enable is true and no view is cached yet, so a
+                        // Init runs only while Enable is true and no view is cached yet, and a
                         // disabled banner is never looked up or shown.
                         if (view == null && Enable)
                         {
                             Init();
                         }
-                        if (view != null)
+                        if (view != null && Enable)
                         {
                             view.Visibility = ViewStates.Visible;
                         }

@@ -215,7 +215,7 @@ namespace SolnoNex.CustomView
             // then shift by the view's position.
             Matrix m = new Matrix();
 
-            m.PostRotate(this.RotationX, Width / 2, Height / 2);
+            m.PostRotate(base.Rotation, Width / 2, Height / 2);
             m.PostTranslate(this.Left, this.Top);
 
             float[] arr = { e.GetX(pointer), e.GetY(pointer) };

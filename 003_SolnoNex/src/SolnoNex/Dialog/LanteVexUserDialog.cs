@@ -72,9 +72,6 @@ namespace SolnoNex.Dialog
             }
         }
 
-        /// <summary>
-        /// This dialog is not stored in _current, so a later HideDialog call will not close it.
-        /// </summary>
         public void ShowDisconnectedByOtherPhoneDialog()
         {
             HideDialog();
@@ -82,6 +79,7 @@ namespace SolnoNex.Dialog
             if (_disconnectedByOtherPhoneViewModel != null)
             {
                 _disconnectedByOtherPhoneViewModel.ShowDialog();
+                _current = _disconnectedByOtherPhoneViewModel;
             }
         }
 

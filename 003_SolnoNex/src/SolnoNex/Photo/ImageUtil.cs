@@ -77,7 +77,13 @@ namespace SolnoNex.Photo
                 }
                 // If decoding returned null, this call throws inside the task and the awaiting
                 // caller sees the exception.
-                return Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, bitmap.Height, matrix, true);
+                Bitmap rotated = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, bitmap.Height, matrix, true);
+                // The decoded frame is freed once turned; an unturned one is the result itself.
+                if (rotated != bitmap)
+                {
+                    bitmap.Recycle();
+                }
+                return rotated;
             });
         }
 

@@ -12,7 +12,7 @@ namespace ElleVex.Bluetooth.Parser
             try
             {
                 ManufacturerInfo info = JsonConvert.DeserializeObject<ManufacturerInfo>(Encoding.ASCII.GetString(bytes));
-                return !string.IsNullOrEmpty(mac) && info.Equals(mac) && info.Connection && info.IsBackground;
+                return !string.IsNullOrEmpty(mac) && mac.Equals(info.Mac) && info.Connection && info.IsBackground;
             }
             catch (Exception e)
             {

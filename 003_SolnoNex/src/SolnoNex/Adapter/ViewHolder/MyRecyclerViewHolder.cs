@@ -27,6 +27,10 @@ namespace SolnoNex.Adapter.ViewHolder
         public ImageButton SingleImageButton { get; set; }
         public TextView TextView { get; set; }
         public LinearLayout MainItemLayout { get; set; }
+        /// <summary>
+        /// The click handler of the position this holder was last bound to.
+        /// </summary>
+        public System.EventHandler ClickHandler { get; set; }
 
     }
 }

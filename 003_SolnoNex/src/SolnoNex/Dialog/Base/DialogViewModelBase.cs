@@ -32,17 +32,26 @@ namespace SolnoNex.Dialog.Base
             set { _delay = value;}
         }
 
+        /// <summary>
+        /// Counts the shows, so a timer hides only the show it was started for.
+        /// </summary>
+        int _shown;
+
         public void ShowDialog(bool delay)
         {
             ShowDialog();
             if (delay)
             {
                 // The timer runs on a worker thread; HideDialog posts back to the UI thread.
-                // Showing again does not cancel an earlier timer.
+                // A timer whose show was followed by another show hides nothing.
+                int shown = _shown;
                 System.Threading.Tasks.Task.Run(async () =>
                 {
                     await System.Threading.Tasks.Task.Delay(_delay);
-                    HideDialog();
+                    if (shown == _shown)
+                    {
+                        HideDialog();
+                    }
                 });
             }
         }
@@ -57,6 +66,7 @@ namespace SolnoNex.Dialog.Base
 
         public void ShowDialog()
         {
+            _shown++;
             Activity.RunOnUiThread(() =>
             {
                 MainView.Visibility = ViewStates.Visible;
